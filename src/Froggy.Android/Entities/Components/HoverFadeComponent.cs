@@ -1,0 +1,59 @@
+using System;
+
+using Froggy.Android.MathHelp;
+using Froggy.Android.Scene;
+
+using Microsoft.Xna.Framework;
+
+namespace Froggy.Android.Entities.Components
+{
+    public class HoverFadeComponent : BaseEntityComponent
+    {
+        [DependentComponent(IncludeProperties = true)]
+        public SpriteComponent SpriteComponent { get; protected set; }
+
+        [DependentComponent(IncludeProperties = true)]
+        public MouseListenerComponent MouseListenerComponent { get; protected set; }
+
+        public Tweener Tweener { get; }
+
+        public bool IsReversed { get; set; }
+
+        public HoverFadeComponent()
+        {
+            Tweener = new Tweener(1, 0.7f, TimeSpan.FromMilliseconds(650), Quartic.EaseOut);
+
+            Tweener.Ended += () =>
+            {
+                Tweener.Stop();
+                Tweener.Reverse();
+                IsReversed = !IsReversed;
+            };
+
+            Tweener.Stop();
+        }
+
+        public static void Process(HoverFadeComponent[] components, GameTime gameTime)
+        {
+            foreach (var entity in components)
+            {
+                if (entity.MouseListenerComponent.IsHover && !entity.MouseListenerComponent.WasHovered)
+                {
+                    entity.Tweener.Stop();
+                    entity.Tweener.Start();
+                }
+
+                if (!entity.MouseListenerComponent.IsHover && !entity.MouseListenerComponent.WasHovered && !entity.Tweener.Running && entity.SpriteComponent.Alpha != 1)
+                {
+                    entity.Tweener.Stop();
+                    entity.Tweener.Start();
+                }
+
+
+                entity.Tweener.Update(gameTime);
+                entity.SpriteComponent.Alpha = entity.Tweener.Position;
+
+            }
+        }
+    }
+}

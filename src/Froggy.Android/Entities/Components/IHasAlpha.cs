@@ -1,0 +1,7 @@
+namespace Froggy.Android.Entities.Components
+{
+    public interface IHasAlpha
+    {
+        float Alpha { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Froggy.Android.Entities.Components
+{
+    public enum TextAlignment
+    {
+        Center,
+        Left
+    }
+}

@@ -1,0 +1,15 @@
+using Microsoft.Xna.Framework;
+
+namespace Froggy.Android.Entities.Components
+{
+    public class TracePointComponent : BaseEntityComponent
+    {
+        [ComponentProperty]
+        public int Order { get; set; }
+
+        public bool IsVisiable { get; set; }
+
+        [DependentComponent]
+        public PositionComponent PositionComponent { get; set; }
+    }
+}

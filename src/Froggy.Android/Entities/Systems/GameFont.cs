@@ -1,0 +1,8 @@
+namespace Froggy.Android.Entities.Systems
+{
+    public enum GameFont
+    {
+        Main,
+        BigNumbers
+    }
+}

@@ -1,0 +1,7 @@
+namespace Froggy.Android.Screens.GUI {
+    public enum ScreenTransition {
+        None,
+        In,
+        Out
+    }
+}

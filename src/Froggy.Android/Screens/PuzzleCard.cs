@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Froggy.Android.Entities;
+using Froggy.Android.Entities.Common;
+using Froggy.Android.Entities.Components;
+using Froggy.Android.Screens.GUI;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using MonoGame.Extended;
+using Vector2 = Microsoft.Xna.Framework.Vector2;
+
+namespace Froggy.Android.Screens
+{
+	public class PuzzleCard
+	{
+		private Vector2 _position;
+		private System.Action _clearAction;
+		public Entity FullCard { get; private set; }
+		public Entity[,] Parts { get; private set; }
+		private static FastRandom _rnd = new FastRandom(new Random().Next());
+
+		public Vector2 Position
+		{
+			get { return _position; }
+			set
+			{
+				for (var y = 0; y < Parts.GetLength(0); y++)
+				{
+					for (var x = 0; x < Parts.GetLength(1); x++)
+					{
+						var part = Parts[y, x];
+						var sprite = part.GetFirstComponent<SpriteComponent>();
+						sprite.OriginNormalized = new Vector2(0.5f);
+						sprite.Layer = Layer.Middle;
+						part.GetComponentByTagName("bevel").Layer = Layer.Foreground;
+						part.GetFirstComponent<PositionComponent>().Position = new Vector2(y * (sprite.TextureRegion.Width * Scale) + 213.6f, x * (sprite.TextureRegion.Height * Scale) + 185) + value;
+						sprite.RevalBoundings();
+					}
+				}
+				_position = value;
+			}
+		}
+
+		public float Scale { get; set; } = 0.8f;
+
+		private PuzzleCard(Point difficult)
+		{
+			Parts = new Entity[difficult.X, difficult.Y];
+		}
+		public static PuzzleCard Create(EntityComponentSystem ecs, Texture2D texture,Texture2D bevel, Point difficult)
+		{
+			var pCard = new PuzzleCard(difficult);
+			
+			pCard.FullCard = ecs.Entities.GetEntityByName("FullCard");
+			if (pCard.FullCard != null)
+				ecs.Entities.Remove(pCard.FullCard);
+			pCard.FullCard = ecs.CreateEntity("FullCard");
+			pCard.FullCard.AttachComponent(new PositionComponent());
+			pCard.FullCard.AttachComponent(new SpriteComponent(texture){OriginNormalized = new Vector2(0.5f)});
+			for (var y = 0; y < difficult.X; y++)
+			{
+				for (var x = 0; x < difficult.Y; x++)
+				{
+					var gap = difficult.X == 5 ? 34 : 0;
+					var prevW = (int)Math.Round((float)(gap * 2) / difficult.X);
+					var realW = (int) Math.Round((double) ((float) texture.Width / difficult.X)) - prevW;
+					var r = new Rectangle(gap + y * realW, x * (texture.Height / difficult.Y), realW, (int)Math.Ceiling((double) texture.Height / difficult.Y));
+
+					var frag = new Texture2D(texture.GraphicsDevice, r.Width, r.Height);
+					var data = new Color[r.Width * r.Height];
+
+					texture.GetData(0, r, data, 0, data.Length);
+
+					frag.SetData(data);
+					var entityName = $"CardPart_{y}:{x}";
+					var part = ecs.Entities.GetEntityByName(entityName);
+					if (part != null)
+						ecs.Entities.Remove(part);
+					var entity = ecs.CreateEntity(entityName);
+					pCard.Parts[y, x] = entity;
+					entity.AttachComponent(new PositionComponent{Position = new Vector2(y * frag.Width, x * frag.Height) * new Vector2(pCard.Scale)});
+					entity.AttachComponent(new SpriteComponent(frag)
+					{
+						Layer = Layer.Middle,
+						Alpha = 0f,
+						Scale = new Vector2(pCard.Scale),
+						OriginNormalized = new Vector2(0.5f)
+					});
+
+					var bevelSprite = new SpriteComponent(bevel)
+					{
+						Alpha = 0,
+						Tag = "bevel",
+						OriginNormalized = new Vector2(0.5f),
+						Scale = difficult.X == 4 ? new Vector2(pCard.Scale) : new Vector2(pCard.Scale) * new Vector2(0.7490637f),
+						Layer = Layer.Foreground
+					};
+					entity.AttachComponent(bevelSprite);
+					bevelSprite.RevalBoundings();
+
+					var puzzlePartComponent = new PuzzlePartComponent(() => CheckRight(pCard.Parts, ecs.Screen));
+					entity.AttachComponent(puzzlePartComponent);
+					System.Action rotate = () =>
+					{
+						var rotated = puzzlePartComponent.Rotate(1);
+						if (rotated)
+						{
+							(ecs.Screen as PuzzleGame).RotateSoundEffect.Play(0.7f,  _rnd.NextSingle(-0.2f, 0.2f), 0f);
+						}
+					};
+
+					entity.AttachComponent(new MouseListenerComponent(rotate, ecs.Screen){IsEnabled = false});
+					entity.AttachComponent(new TouchListenerComponent(rotate, ecs.Screen) { IsEnabled = false });
+
+					entity.AttachComponent(new TextStringComponent()
+					{
+						Alignment = TextAlignment.Center,
+						Color = Color.White
+					});
+
+					entity.GetFirstComponent<SpriteComponent>().RevalBoundings();
+				}
+			}
+
+			pCard._clearAction = () =>
+			{
+				var parts = pCard.Parts;
+				var ub0 = parts.GetUpperBound(0);
+				var ub1 = parts.GetUpperBound(1);
+
+				for (int x = parts.GetLowerBound(0); x <= ub0; x++)
+				for (int y = parts.GetLowerBound(1); y <= ub1; y++)
+				{
+					var part = parts[x, y];
+					ecs.Entities.Remove(part);
+				}
+				pCard.Parts = null;
+			};
+
+			return pCard;
+		}
+
+		private static void CheckRight(Entity[,] parts, ExtendedScreen ecsScreen)
+		{
+			if (parts.Cast<Entity>().All(x => x.GetFirstComponent<PuzzlePartComponent>().IsRight))
+			{
+				var puzzleGame = ecsScreen as PuzzleGame;
+				puzzleGame.WinTimer.Start();
+				puzzleGame.WinSoundEffect.Play(0.8f, 0, 0);
+
+				puzzleGame.Fireworks.GetFirstComponent<ParticleComponent>().IsVisiable = true;
+
+				var parts2 = puzzleGame.Card.Parts;
+				var ub0_2 = parts2.GetUpperBound(0);
+				var ub1_2 = parts2.GetUpperBound(1);
+
+				for (int x = parts2.GetLowerBound(0); x <= ub0_2; x++)
+				for (int y = parts2.GetLowerBound(1); y <= ub1_2; y++)
+				{
+					var part = parts2[x, y];
+					part.GetComponentByTagName("bevel").Alpha = 0;
+					part.GetFirstComponent<MouseListenerComponent>().IsEnabled = false;
+					part.GetFirstComponent<TouchListenerComponent>().IsEnabled = false;
+				}
+			}
+		}
+
+		public void ShowParts()
+		{
+			var parts = Parts;
+			var ub0 = parts.GetUpperBound(0);
+			var ub1 = parts.GetUpperBound(1);
+
+			for (int x = parts.GetLowerBound(0); x <= ub0; x++)
+			for (int y = parts.GetLowerBound(1); y <= ub1; y++)
+			{
+				var part = parts[x, y];
+				part.GetFirstComponent<SpriteComponent>().Alpha = 1;
+				part.GetFirstComponent<MouseListenerComponent>().IsEnabled = true;
+				part.GetFirstComponent<TouchListenerComponent>().IsEnabled = true;
+			}
+		}
+
+		public void ClearParts()
+		{
+			_clearAction.Invoke();
+		}
+
+
+		public void Shuffle()
+		{
+			var parts = Parts;
+			var ub0 = parts.GetUpperBound(0);
+			var ub1 = parts.GetUpperBound(1);
+
+			for (int x = parts.GetLowerBound(0); x <= ub0; x++)
+			for (int y = parts.GetLowerBound(1); y <= ub1; y++)
+			{
+				var sprite = parts[x, y].GetFirstComponent<PuzzlePartComponent>();
+				sprite.Rotate(_rnd.Next(-3, 3));
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Froggy.Android.Managers
+{
+    public enum Hints
+    {
+        NoHelp,
+        Single,
+        Three,
+        Unlimited
+    }
+}
