@@ -1,10 +1,8 @@
 using System;
-using Froggy.Android.Entities.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using MonoGame.Extended.Input;
 using MonoGame.Extended.Screens;
 
 namespace Froggy.Android.Screens

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Froggy.Android.Entities;
-using Froggy.Android.Entities.Common;
 using Froggy.Android.Entities.Components;
 using Froggy.Android.Screens.GUI;
 using Microsoft.Xna.Framework;

@@ -2,22 +2,18 @@ using System;
 using System.IO;
 using System.Linq;
 using Froggy.Android.Entities;
-using Froggy.Android.Entities.Common;
 using Froggy.Android.Entities.Components;
 using Froggy.Android.Screens.GUI;
-using Froggy.Common.Entities;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using MonoGame.Extended;
 using MonoGame.Extended.Particles;
 using MonoGame.Extended.Particles.Modifiers;
-using MonoGame.Extended.Particles.Modifiers.Containers;
 using MonoGame.Extended.Particles.Modifiers.Interpolators;
 using MonoGame.Extended.Particles.Profiles;
 using MonoGame.Extended.Shapes;
 using MonoGame.Extended.Timers;
-using MonoGame.Extended.Tweening;
 
 namespace Froggy.Android.Screens
 {

@@ -1,6 +1,5 @@
 using System;
 
-using Froggy.Android.Scene;
 
 using Microsoft.Xna.Framework;
 

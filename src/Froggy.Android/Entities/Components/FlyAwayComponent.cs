@@ -1,4 +1,3 @@
-using Froggy.Android.Scene;
 
 using Microsoft.Xna.Framework;
 

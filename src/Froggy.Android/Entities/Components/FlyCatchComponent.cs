@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Froggy.Android.Scene;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using MonoGame.Extended;

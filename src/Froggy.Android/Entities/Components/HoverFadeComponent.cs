@@ -1,7 +1,6 @@
 using System;
 
 using Froggy.Android.MathHelp;
-using Froggy.Android.Scene;
 
 using Microsoft.Xna.Framework;
 

@@ -1,11 +1,9 @@
 using System.Diagnostics;
 using Froggy.Android.Entities.Components;
 using Froggy.Android.Maths;
-using Froggy.Android.Views;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using MonoGame.Extended;
-using MonoGame.Extended.Sprites;
 
 namespace Froggy.Android.Entities.Systems
 {

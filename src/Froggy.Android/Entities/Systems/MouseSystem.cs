@@ -8,9 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using MonoGame.Extended;
 using MonoGame.Extended.BitmapFonts;
-using MonoGame.Extended.Graphics;
 using MonoGame.Extended.Shapes;
-using MonoGame.Extended.Sprites;
 
 namespace Froggy.Android.Entities.Systems
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Froggy.Android.Entities.Components;
+using Froggy.Android.Maths;
 using Froggy.Android.Primitives;
 using Microsoft.Xna.Framework;
 using MonoGame.Extended;
