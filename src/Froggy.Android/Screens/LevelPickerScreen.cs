@@ -49,7 +49,7 @@ namespace Froggy.Android.Screens
                     _game.Content.Load<Texture2D>("Menu/back"),
                     new Vector2(70, 730),
                     _game.UserInputComponent,
-                    new BubbleAnimatorComponent(startDelay: 1, scale: 3.6f, minScale: 0.6f, delay: 0.1f));
+                    new BubbleAnimatorComponent(1, 3.6f, null, 0.6f, 0.1f));
 
             LevelGrid = GUI.LevelGrid.Create(this);
             LevelGrid.Position = new Vector2(80, 80);

@@ -54,8 +54,11 @@ namespace Froggy.Android.Screens
                730),
                _game.UserInputComponent,
                new Entities.Components.BubbleAnimatorComponent(
-                   minTimeout: 1f,
-                   maxTimeout: 3.6f));
+                   1f,
+                   3.6f,
+                   null,
+                   0.6f,
+                   0.1f));
 
             DifficultyPicker = Screens.GUI.DifficultyPicker.Create(
                 this,

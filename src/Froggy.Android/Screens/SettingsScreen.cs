@@ -66,9 +66,11 @@ namespace Froggy.Android.Screens
                730),
                _game.UserInputComponent,
                new Entities.Components.BubbleAnimatorComponent(
-                   minTimeout: 1f,
-                   maxTimeout: 3.6f,
-                   fadeInSound: FadeInSound));
+                   1f,
+                   3.6f,
+                   FadeInSound,
+                   0.6f,
+                   0.1f));
 
             LanguageSwitcher = Screens.GUI.LanguageSwitcher.Create(
                 EntityComponentSystem.CreateEntity("LanguageSwitcher"),

@@ -50,7 +50,7 @@ namespace Froggy.Android.Entities.Systems
             component.WasClicked = component.IsClicked;
             component.IsClicked = component.IsHover && Game.UserInputComponent.MouseState.LeftButton == ButtonState.Pressed;
 
-            if (!component.WasClicked && component.IsClicked && _parent.Screen.FadeTransition == ExtendedScreen.TransitionType.None)
+            if (!component.WasClicked && component.IsClicked && _parent.Screen.FadeTransition == ScreenTransition.None)
             {
                 component.RequestRunAction = true;
             }
@@ -65,12 +65,12 @@ namespace Froggy.Android.Entities.Systems
             component.WasClicked = component.IsClicked;
             component.IsClicked = component.IsHover && Game.UserInputComponent.MouseState.LeftButton == ButtonState.Pressed;
 
-            if (component.HoldTime == 0 && !component.WasClicked && component.IsClicked && _parent.Screen.FadeTransition == ExtendedScreen.TransitionType.None)
+            if (component.HoldTime == 0 && !component.WasClicked && component.IsClicked && _parent.Screen.FadeTransition == ScreenTransition.None)
             {
                 component.RequestRunAction = true;
             }
 
-            if (component.HoldTime != 0 && component.IsClicked && _parent.Screen.FadeTransition == ExtendedScreen.TransitionType.None)
+            if (component.HoldTime != 0 && component.IsClicked && _parent.Screen.FadeTransition == ScreenTransition.None)
             {
                 if (component.Holded >= component.HoldTime)
                 {

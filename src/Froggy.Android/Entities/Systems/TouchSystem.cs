@@ -1,4 +1,5 @@
 using Froggy.Android.Entities.Components;
+using Froggy.Android.Screens.GUI;
 using Microsoft.Xna.Framework.Input.Touch;
 using System.Linq;
 using Microsoft.Xna.Framework;
@@ -83,7 +84,7 @@ namespace Froggy.Android.Entities.Systems
         if (component.HoldTime == 0) 
         {
           // Short tap
-          if (component.IsTapped && _parent.Screen.FadeTransition == FadeTransition.NoneFade)
+          if (component.IsTapped && _parent.Screen.FadeTransition == ScreenTransition.None)
           {
             if (touches.Any(x => x.State == TouchLocationState.Released))
             {
@@ -93,7 +94,7 @@ namespace Froggy.Android.Entities.Systems
         }
         // Hold tap
         else if (component.Entity.Name == "BackToMenuButton" &&
-                 component.HoldTime != 0 && component.IsTapped && _parent.Screen.FadeTransition == FadeTransition.NoneFade)
+                 component.HoldTime != 0 && component.IsTapped && _parent.Screen.FadeTransition == ScreenTransition.None)
         {
           if (touches.Any(x => x.State == TouchLocationState.Moved || x.State == TouchLocationState.Pressed))
           {

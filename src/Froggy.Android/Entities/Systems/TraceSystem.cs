@@ -56,7 +56,7 @@ namespace Froggy.Android.Entities.Systems
 
         var start = components[i].PositionComponent.Position;
         var end = component.PositionComponent.Position;
-        var curTime = Engine.ScreenComponent.FindScreen<InGameScreen>().LevelEndTimer.CurrentTime;
+        var curTime = Game.ScreenComponent.FindScreen<InGameScreen>().LevelEndTimer.CurrentTime;
         var anim = curTime.TotalMilliseconds > 0
           ? MathHelper.Lerp(0.0f, 1.0f, 1.0f - 2000.0f / (float) Math.Min(2000.0d, curTime.TotalMilliseconds))
             : 1;
@@ -67,10 +67,10 @@ namespace Froggy.Android.Entities.Systems
         }
         else
         {
-          Game.MainSpriteBatch.DrawLine(start + _offset, end + _offset, Color.Lerp(_startColor, _color * anim, (Screen as InGameScreen).Froggy.GetFirstComponent<PlayerComponent>().JumpTime), 10);
+          Game.MainSpriteBatch.DrawLine(start + _offset, end + _offset, Color.Lerp(_startColor, _color * anim, (cs.Screen as InGameScreen).Froggy.GetFirstComponent<PlayerComponent>().JumpTime), 10);
           if (i == length - 3)
           {
-            Game.MainSpriteBatch.DrawLine(end + _offset, components[0].PositionComponent.Position + _offset, Color.Lerp(_startColor, _color * anim, (Screen as InGameScreen).Froggy.GetFirstComponent<PlayerComponent>().JumpTime), 10);
+            Game.MainSpriteBatch.DrawLine(end + _offset, components[0].PositionComponent.Position + _offset, Color.Lerp(_startColor, _color * anim, (cs.Screen as InGameScreen).Froggy.GetFirstComponent<PlayerComponent>().JumpTime), 10);
           }
         }
       }

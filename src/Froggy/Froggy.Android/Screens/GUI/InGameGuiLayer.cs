@@ -77,7 +77,7 @@ namespace Froggy.Android.Screens.GUI
         public void Reset()
         {
             Visible = true;
-            SetHelpButtonVisible(_game.UserDataManager.GetHintsSetting() != Managers.Hints.Off);
+            SetHelpButtonVisible(_game.UserDataManager.GetHintsSetting() != Managers.Hints.NoHelp);
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Froggy.Android.Screens.GUI
             Entity.AttachComponent(new HoverFadeComponent());
             Entity.AttachComponent(new MouseListenerComponent(Switch, screen));
             Entity.AttachComponent(new TouchListenerComponent(Switch, screen));
-            Entity.AttachComponent(new BubbleAnimatorComponent());
+            Entity.AttachComponent(new BubbleAnimatorComponent(1, 3.6f, null, 0.6f, 0.1f));
 
             _textEntity.AttachComponent(new TextStringComponent
                 {Color = Color.White, Alignment = TextAlignment.Left, ResourceStringKey = "LangName"});

@@ -1,0 +1,9 @@
+using Microsoft.Xna.Framework;
+
+namespace Froggy.Android.Entities.Components
+{
+    public interface IScalable
+    {
+        Vector2 Scale { get; set; }
+    }
+}

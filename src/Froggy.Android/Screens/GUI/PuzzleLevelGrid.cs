@@ -1,0 +1,69 @@
+namespace Froggy.Android.Screens.GUI
+{
+    using System;
+    using System.Collections.Generic;
+
+    using Entities;
+    using Entities.Components;
+
+    using Microsoft.Xna.Framework;
+    using Microsoft.Xna.Framework.Graphics;
+
+    public class PuzzleLevelGrid : GUIElement
+    {
+        /// <summary>
+        ///     Масштаб миниатюры, с которого PuzzleGame начинает полёт картинки
+        /// </summary>
+        private const float ThumbnailScale = 0.23970038f;
+
+        private static readonly float[] Tilts = { -4, 3, -2, 5, -3, 2 };
+
+        private readonly EntityComponentSystem _ecs;
+
+        private readonly List<MenuButton> _buttons = new List<MenuButton>();
+
+        private PuzzleLevelGrid(Entity entity, EntityComponentSystem ecs)
+            : base(entity)
+        {
+            _ecs = ecs;
+            entity.AttachComponent(new PositionComponent());
+        }
+
+        public void AddLevel(Action<MenuButton> onClick, int index, Texture2D txt)
+        {
+            var entity = _ecs.CreateEntity("PuzzleLevel" + index);
+            var button = new MenuButton(entity);
+            Action action = () => onClick(button);
+            entity.AttachComponent(new PositionComponent { Position = GetItemPosition(index) });
+            var sprite = new SpriteComponent(txt) { Scale = new Vector2(ThumbnailScale), Rotation = GetItemRotation(index) };
+            entity.AttachComponent(sprite);
+            sprite.RevalBoundings();
+            entity.AttachComponent(new MouseListenerComponent(action, _ecs.Screen));
+            entity.AttachComponent(new TouchListenerComponent(action, _ecs.Screen));
+            _buttons.Add(button);
+        }
+
+        public Vector2 GetItemPosition(int i)
+        {
+            return Position + new Vector2(128 + i % 3 * 300, 150 + i / 3 * 260);
+        }
+
+        public float GetItemRotation(int i)
+        {
+            return MathHelper.ToRadians(Tilts[i % Tilts.Length]);
+        }
+
+        public void ShowAll()
+        {
+            foreach (var button in _buttons)
+            {
+                button.Entity.GetFirstComponent<SpriteComponent>().Alpha = 1f;
+            }
+        }
+
+        public static PuzzleLevelGrid Create(ExtendedScreen screen)
+        {
+            return new PuzzleLevelGrid(screen.EntityComponentSystem.CreateEntity("PuzzleLevelGrid"), screen.EntityComponentSystem);
+        }
+    }
+}
