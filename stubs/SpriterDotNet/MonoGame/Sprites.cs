@@ -27,9 +27,5 @@ namespace SpriterDotNet.MonoGame
         internal float Rotation;
         internal Color Color;
         internal SpriteEffects Effects;
-
-        internal SpriteDrawInfo()
-        {
-        }
     }
 }

@@ -61,7 +61,7 @@ namespace Froggy.Android.Entities.Systems
                     MainColor);
                 _spriteBatch.DrawLine(position.X - breath, position.Y, position.X + breath, position.Y,
                     MainColor);
-                _spriteBatch.DrawString(_parent.Engine.Fonts.MainFont, i.Position.Round().ToString(), position,
+                _spriteBatch.DrawString(_parent.Engine.Fonts.MainFont, Vector2.Round(i.Position).ToString(), position,
                     Color.White);
             }
 
