@@ -17,7 +17,7 @@ namespace Froggy.Android.Managers
 
         public UserDataManager()
         {
-            _path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Froggy", "userdata.txt");
+            _path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Froggy", "userdata.txt");
             if (!File.Exists(_path))
                 return;
             foreach (var line in File.ReadAllLines(_path).Where(x => x.Contains('=')))

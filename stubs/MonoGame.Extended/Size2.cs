@@ -1,4 +1,5 @@
 // Stand-in for MonoGame.Extended (not served here): a 2D size, as text measuring and RectangleF.Size give it.
+using System;
 using Microsoft.Xna.Framework;
 
 namespace MonoGame.Extended;
@@ -23,7 +24,7 @@ public readonly struct Size2
 
     public override bool Equals(object obj) => obj is Size2 other && this == other;
 
-    public override int GetHashCode() => Width.GetHashCode() * 397 ^ Height.GetHashCode();
+    public override int GetHashCode() => HashCode.Combine(Width, Height);
 
     public static implicit operator Size2(Vector2 vector) => new Size2(vector.X, vector.Y);
 

@@ -10,7 +10,7 @@ namespace MonoGame.Extended.Particles;
 
 public class ParticleEmitter
 {
-    private static readonly FastRandom Random = new FastRandom(Environment.TickCount);
+    private static readonly FastRandom Random = new FastRandom(System.Random.Shared.Next());
 
     private readonly int _capacity;
     private readonly float _term;

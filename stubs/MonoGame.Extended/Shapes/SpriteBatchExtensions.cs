@@ -15,7 +15,7 @@ public static class SpriteBatchExtensions
     public static void DrawLine(this SpriteBatch spriteBatch, Vector2 point1, Vector2 point2, Color color, float thickness)
     {
         var delta = point2 - point1;
-        var angle = (float)Math.Atan2(delta.Y, delta.X);
+        var angle = MathF.Atan2(delta.Y, delta.X);
         spriteBatch.Draw(GetPixel(spriteBatch), point1, null, color, angle, new Vector2(0, 0.5f), new Vector2(delta.Length(), thickness), SpriteEffects.None, 0);
     }
 
@@ -46,7 +46,7 @@ public static class SpriteBatchExtensions
         for (var i = 1; i <= sides; i++)
         {
             var angle = MathHelper.TwoPi * i / sides;
-            var next = circle.Center + circle.Radius * new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
+            var next = circle.Center + circle.Radius * new Vector2(MathF.Cos(angle), MathF.Sin(angle));
             spriteBatch.DrawLine(previous, next, color, thickness);
             previous = next;
         }

@@ -1,5 +1,4 @@
 // Stand-in for MonoGame.Extended (not served here): where a released particle starts (offset from the trigger point) and which way it heads.
-using System;
 using Microsoft.Xna.Framework;
 
 namespace MonoGame.Extended.Particles.Profiles;
@@ -13,7 +12,7 @@ public abstract class Profile
         Out
     }
 
-    protected static readonly FastRandom Random = new FastRandom(Environment.TickCount);
+    protected static readonly FastRandom Random = new FastRandom(System.Random.Shared.Next());
 
     public abstract void GetOffsetAndHeading(out Vector2 offset, out Vector2 heading);
 }

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using Froggy.Android;
+using Froggy.Android.Entities;
+using Froggy.Android.Entities.Components;
+using Froggy.Android.Screens;
+using Froggy.Android.Screens.GUI;
+using Microsoft.Xna.Framework;
+using MonoGame.Extended.Screens;
+using Xunit;
+
+namespace Froggy.Tests
+{
+    /// <summary>FroggyGame whose frames the tests step with a fixed time (the window and GL context are real).</summary>
+    public class TestGame : FroggyGame
+    {
+        private TimeSpan _total;
+
+        public void Frame(TimeSpan elapsed)
+        {
+            _total += elapsed;
+            var gameTime = new GameTime(_total, elapsed);
+            Update(gameTime);
+            Draw(gameTime);
+        }
+    }
+
+    /// <summary>One game for all tests, run on a thread of its own (the GL context belongs to it).</summary>
+    public sealed class GameFixture : IDisposable
+    {
+        public static readonly TimeSpan FrameTime = TimeSpan.FromSeconds(1 / 60.0);
+
+        private readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+        private readonly Thread _thread;
+
+        public GameFixture()
+        {
+            // A fresh folder for the saved settings and scores, before FroggyGame's UserData is made.
+            DataHome = Path.Combine(Path.GetTempPath(), "froggy-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+            _thread = new Thread(() =>
+            {
+                foreach (var action in _work.GetConsumingEnumerable())
+                    action();
+            });
+            _thread.Start();
+            Run(() =>
+            {
+                Game = new TestGame();
+                Game.RunOneFrame();
+            });
+        }
+
+        public string DataHome { get; }
+
+        public TestGame Game { get; private set; }
+
+        public T Run<T>(Func<T> func)
+        {
+            if (Thread.CurrentThread == _thread)
+                return func();
+            T result = default;
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                _work.Add(() =>
+                {
+                    try { result = func(); }
+                    catch (Exception e) { error = e; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
+            return result;
+        }
+
+        public void Run(Action action) => Run(() => { action(); return 0; });
+
+        public T Screen<T>() where T : Screen => Run(() => Game.ScreenComponent.FindScreen<T>());
+
+        /// <summary>Runs the game for the given time, frame by frame.</summary>
+        public void Step(double seconds) => Run(() =>
+        {
+            for (var t = 0.0; t < seconds; t += FrameTime.TotalSeconds)
+                Game.Frame(FrameTime);
+        });
+
+        /// <summary>Shows one screen, as the game's transitions do (reset, show), with the others hidden.</summary>
+        public T Open<T>() where T : ExtendedScreen
+        {
+            var screen = Run(() =>
+            {
+                HideAll();
+                var target = Game.ScreenComponent.FindScreen<T>();
+                target.Reset();
+                target.Show();
+                target.EnableUserInput = true;
+                return target;
+            });
+            Step(2);
+            return screen;
+        }
+
+        public void HideAll() => Run(() =>
+        {
+            Game.ScreenComponent.FindScreen<MainMenuScreen>().Hide();
+            Game.ScreenComponent.FindScreen<LevelPickerScreen>().Hide();
+            Game.ScreenComponent.FindScreen<SettingsScreen>().Hide();
+            Game.ScreenComponent.FindScreen<InGameScreen>().Hide();
+            Game.ScreenComponent.FindScreen<PuzzlePickerScreen>().Hide();
+            Game.ScreenComponent.FindScreen<PuzzleGame>().Hide();
+        });
+
+        /// <summary>A click as MouseSystem runs it: the listener asks for its action, the next frame runs it.</summary>
+        public void Click(Entity entity)
+        {
+            Run(() => entity.GetFirstComponent<MouseListenerComponent>().RequestRunAction = true);
+            Step(FrameTime.TotalSeconds);
+        }
+
+        public void Dispose()
+        {
+            Run(() => Game.Dispose());
+            _work.CompleteAdding();
+            _thread.Join();
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
