@@ -5,7 +5,7 @@ namespace Froggy.Android
 {
     /// <summary>
     /// Desktop start: plays the part Android's host plays for FroggyGameActivity, which creates FroggyGame and runs it
-    /// on a back buffer the size of the screen.
+    /// filling the screen (here a borderless window the size of the screen, which needs no window manager).
     /// </summary>
     public static class Program
     {
@@ -14,8 +14,11 @@ namespace Froggy.Android
             using (var game = new FroggyGame())
             {
                 var graphics = (GraphicsDeviceManager)game.Services.GetService(typeof(IGraphicsDeviceManager));
-                graphics.PreferredBackBufferWidth = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width;
-                graphics.PreferredBackBufferHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
+                var display = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode;
+                graphics.PreferredBackBufferWidth = display.Width;
+                graphics.PreferredBackBufferHeight = display.Height;
+                graphics.IsFullScreen = false;
+                game.Window.IsBorderless = true;
                 game.Run();
             }
         }
