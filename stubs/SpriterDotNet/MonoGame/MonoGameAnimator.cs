@@ -10,7 +10,7 @@ using SpriterDotNet.Providers;
 namespace SpriterDotNet.MonoGame
 {
     /// <summary>
-    /// Update advances the time and computes FrameData; callers may change FrameData's sprites;
+    /// Update advances the time and computes FrameData when the frame changed; callers may change FrameData's sprites;
     /// Draw draws FrameData as it stands. Play and Progress only move the time: the frame follows on the next Update.
     /// </summary>
     public class MonoGameAnimator
@@ -19,6 +19,8 @@ namespace SpriterDotNet.MonoGame
         private readonly DefaultProviderFactory<ISprite, SoundEffect> _sprites;
         private readonly Stack<SpriteDrawInfo> _drawInfoPool;
         private float _time;
+        private SpriterAnimation _sampledAnimation;
+        private float _sampledTime;
 
         public MonoGameAnimator(SpriterEntity entity, DefaultProviderFactory<ISprite, SoundEffect> providerFactory, Stack<SpriteDrawInfo> drawInfoPool)
         {
@@ -26,7 +28,7 @@ namespace SpriterDotNet.MonoGame
             _sprites = providerFactory;
             _drawInfoPool = drawInfoPool;
             Play(entity.Animations[0].Name);
-            CurrentAnimation.Sample(0, FrameData.SpriteData);
+            Sample();
         }
 
         /// <summary>Raised with the animation's name each time it reaches its end (a looping one at every loop).</summary>
@@ -77,6 +79,15 @@ namespace SpriterDotNet.MonoGame
                 if (before < animation.Length)
                     AnimationFinished?.Invoke(animation.Name);
             }
+            if (CurrentAnimation != _sampledAnimation || _time != _sampledTime)
+                Sample();
+        }
+
+        // An unchanged frame is kept as it is, with the changes callers made to its sprites (a held Catch frame's tongue).
+        private void Sample()
+        {
+            _sampledAnimation = CurrentAnimation;
+            _sampledTime = _time;
             CurrentAnimation.Sample(_time, FrameData.SpriteData);
         }
 
