@@ -11,9 +11,19 @@ namespace Froggy.Android.Localization
     {
         public event EventHandler LanguageChanged;
 
+        /// <summary>
+        ///     The current culture, or the nearest parent of it that has the game's texts (zh-CN: zh)
+        /// </summary>
         public CultureInfo GetCurrentCultureInfo()
         {
-            return CultureInfo.CurrentUICulture;
+            var culture = CultureInfo.CurrentUICulture;
+            while (!culture.Equals(CultureInfo.InvariantCulture) &&
+                   ResourceHelper.ResourceManager.GetResourceSet(culture, true, false) == null)
+            {
+                culture = culture.Parent;
+            }
+
+            return culture;
         }
 
         public void SetLocale(CultureInfo culture)
