@@ -34,8 +34,10 @@ namespace Froggy.Android.Screens.GUI
             var entity = _ecs.CreateEntity("PuzzleLevel" + index);
             var button = new MenuButton(entity);
             Action action = () => onClick(button);
-            entity.AttachComponent(new PositionComponent { Position = GetItemPosition(index) });
-            var sprite = new SpriteComponent(txt) { Scale = new Vector2(ThumbnailScale), Rotation = GetItemRotation(index) };
+            // Drawn from its top-left corner (Origin zero), where SpriteComponent's bounding box starts too
+            var size = new Vector2(txt.Width, txt.Height) * ThumbnailScale;
+            entity.AttachComponent(new PositionComponent { Position = GetItemPosition(index) - size / 2 });
+            var sprite = new SpriteComponent(txt) { Origin = Vector2.Zero, Scale = new Vector2(ThumbnailScale), Rotation = GetItemRotation(index) };
             entity.AttachComponent(sprite);
             sprite.RevalBoundings();
             entity.AttachComponent(new MouseListenerComponent(action, _ecs.Screen));
