@@ -9,6 +9,7 @@ using Froggy.Android.Entities.Components;
 using Froggy.Android.Screens;
 using Froggy.Android.Screens.GUI;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using MonoGame.Extended.Screens;
 using Xunit;
 
@@ -19,12 +20,13 @@ namespace Froggy.Tests
     {
         private TimeSpan _total;
 
-        public void Frame(TimeSpan elapsed)
+        public void Frame(TimeSpan elapsed, bool draw)
         {
             _total += elapsed;
             var gameTime = new GameTime(_total, elapsed);
             Update(gameTime);
-            Draw(gameTime);
+            if (draw)
+                Draw(gameTime);
         }
     }
 
@@ -83,15 +85,30 @@ namespace Froggy.Tests
 
         public T Screen<T>() where T : Screen => Run(() => Game.ScreenComponent.FindScreen<T>());
 
+        /// <summary>Draw holds no game logic and takes 20-120 ms a frame under software GL: every tenth frame is drawn.</summary>
+        public const int DrawEvery = 10;
+
+        private int _frames;
+
+        private void Frame() => Game.Frame(FrameTime, ++_frames % DrawEvery == 0);
+
         /// <summary>Runs the game for the given time, frame by frame.</summary>
-        public void Step(double seconds) => Run(() =>
+        public void Step(double seconds) => StepUntil(() => false, seconds);
+
+        /// <summary>Runs frames until the condition holds (checked on the game thread after each frame); false if time ran out.</summary>
+        public bool StepUntil(Func<bool> done, double maxSeconds) => Run(() =>
         {
-            for (var t = 0.0; t < seconds; t += FrameTime.TotalSeconds)
-                Game.Frame(FrameTime);
+            for (var t = 0.0; t < maxSeconds; t += FrameTime.TotalSeconds)
+            {
+                Frame();
+                if (done())
+                    return true;
+            }
+            return false;
         });
 
         /// <summary>Shows one screen, as the game's transitions do (reset, show), with the others hidden.</summary>
-        public T Open<T>() where T : ExtendedScreen
+        public T Open<T>(double seconds = 2) where T : ExtendedScreen
         {
             var screen = Run(() =>
             {
@@ -102,7 +119,7 @@ namespace Froggy.Tests
                 target.EnableUserInput = true;
                 return target;
             });
-            Step(2);
+            Step(seconds);
             return screen;
         }
 
@@ -122,6 +139,21 @@ namespace Froggy.Tests
             Run(() => entity.GetFirstComponent<MouseListenerComponent>().RequestRunAction = true);
             Step(FrameTime.TotalSeconds);
         }
+
+        /// <summary>Holds the left button over the entity's sprite, then lets go: the mouse state UserInputComponent hands MouseSystem.</summary>
+        public void Press(Entity entity, double seconds) => Run(() =>
+        {
+            var center = entity.GetFirstComponent<SpriteComponent>().BoundingBox.Center;
+            var input = Game.UserInputComponent;
+            var frames = (int)Math.Round(seconds / FrameTime.TotalSeconds);
+            for (var i = 0; i <= frames; i++)
+            {
+                var button = i < frames ? ButtonState.Pressed : ButtonState.Released;
+                input.MouseState = new MouseState((int)center.X, (int)center.Y, 0, button, ButtonState.Released,
+                    ButtonState.Released, ButtonState.Released, ButtonState.Released);
+                Frame();
+            }
+        });
 
         public void Dispose()
         {

@@ -11,11 +11,8 @@ namespace Froggy.Android.Entities
     /// </summary>
     public class Entity
     {
-        private readonly EntityComponentSystem _entityComponentSystem;
-
         public Entity(EntityComponentSystem entityComponentSystem, string name)
         {
-            _entityComponentSystem = entityComponentSystem;
             Name = name;
             Components = new List<BaseEntityComponent>();
         }

@@ -28,7 +28,7 @@ namespace Froggy.Android.Entities.Components
             {
                 var angle = Entity.GetFirstComponent<SpriteComponent>().Rotation;
                 if (angle == 0) return true;
-                if (Math.Abs(angle % MathHelper.TwoPi) < 0.01) return true;
+                if (Math.Abs(Math.IEEERemainder(angle, MathHelper.TwoPi)) < 0.01) return true;
                 return false;
             }
         }
