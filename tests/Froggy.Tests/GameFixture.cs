@@ -9,7 +9,9 @@ using Froggy.Android.Entities.Components;
 using Froggy.Android.Screens;
 using Froggy.Android.Screens.GUI;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
 using MonoGame.Extended.Screens;
 using Xunit;
 
@@ -153,6 +155,36 @@ namespace Froggy.Tests
                     ButtonState.Released, ButtonState.Released, ButtonState.Released);
                 Frame();
             }
+        });
+
+        /// <summary>Holds a finger on the entity's sprite, then lifts it: the touches UserInputComponent hands TouchSystem (window pixels).</summary>
+        public void Touch(Entity entity, double seconds) => Run(() =>
+        {
+            var box = Game.GraphicsDevice.Viewport.Bounds;
+            var center = box.Location.ToVector2() + entity.GetFirstComponent<SpriteComponent>().BoundingBox.Center * box.Width / 1280f;
+            var frames = (int)Math.Round(seconds / FrameTime.TotalSeconds);
+            for (var i = 0; i <= frames + 1; i++)
+            {
+                var state = i == 0 ? TouchLocationState.Pressed : i < frames ? TouchLocationState.Moved : TouchLocationState.Released;
+                Game.UserInputComponent.TouchState = i > frames ? new TouchCollection() : new TouchCollection(new[] { new TouchLocation(1, state, center) });
+                Frame();
+            }
+        });
+
+        /// <summary>What the draw call puts on a 1280x800 target, the virtual screen's size.</summary>
+        public Color[] Render(Action<GameTime> draw) => Run(() =>
+        {
+            var device = Game.GraphicsDevice;
+            var viewport = device.Viewport;
+            using var target = new RenderTarget2D(device, 1280, 800);
+            device.SetRenderTarget(target);
+            device.Clear(Color.Transparent);
+            draw(new GameTime(TimeSpan.FromSeconds(1), FrameTime));
+            device.SetRenderTarget(null);
+            device.Viewport = viewport;
+            var pixels = new Color[1280 * 800];
+            target.GetData(pixels);
+            return pixels;
         });
 
         public void Dispose()

@@ -1,13 +1,17 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using Froggy.Android;
 using Froggy.Android.Entities;
 using Froggy.Android.Entities.Components;
+using Froggy.Android.Localization;
 using Froggy.Android.Managers;
 using Froggy.Android.Screens;
 using Froggy.Android.Screens.GUI;
+using Froggy.Common.Localization;
 using Microsoft.Xna.Framework;
 using MonoGame.Extended.Timers;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Froggy.Tests
@@ -36,6 +40,11 @@ namespace Froggy.Tests
             FroggyGame.UserData.SetLevelScore(game.CurrentLevel.Name, -1);
             return game.CurrentLevel.Name;
         });
+
+        /// <summary>The texts that follow the language: one handler on the service for each text component alive.</summary>
+        private static int LanguageHandlers() =>
+            ((Delegate)typeof(Localize).GetField(nameof(ILocalize.LanguageChanged), BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(DependencyService.Get<ILocalize>()))?.GetInvocationList().Length ?? 0;
 
         [Fact]
         public void StarsFlyInTheScoreIsSavedAndTheGridShowsIt()
@@ -88,6 +97,7 @@ namespace Froggy.Tests
             var game = Play.Level(_f, level);
             Play.Pass(_f, game);
             _f.Step(1);
+            var (handlers, platforms) = _f.Run(() => (LanguageHandlers(), game.Platforms.Count));
             _f.Click(Popup(game, button));
             _f.Step(0.6);
             if (expected == null)
@@ -103,6 +113,7 @@ namespace Froggy.Tests
                 Assert.Equal(TimerState.Stopped, game.LevelEndTimer.State);
                 Assert.Same(Play.Platform(game, ""), Play.Player(game).CurrentPlatform);
                 Assert.True(game.Froggy.GetFirstComponent<SpriterComponent>().IsVisible);
+                Assert.Equal(handlers - platforms + game.Platforms.Count, LanguageHandlers()); // the old platforms' texts let go
             });
             Assert.True(Play.Jump(_f, game, 1));
         }

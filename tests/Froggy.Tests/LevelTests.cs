@@ -3,6 +3,7 @@ using System.Linq;
 using Froggy.Android;
 using Froggy.Android.Entities;
 using Froggy.Android.Entities.Components;
+using Froggy.Android.Entities.Systems;
 using Froggy.Android.Managers;
 using Froggy.Android.Screens;
 using Froggy.Android.Screens.GUI;
@@ -95,6 +96,8 @@ namespace Froggy.Tests
                 Assert.False(game.Froggy.GetFirstComponent<SpriterComponent>().IsVisible);
                 Assert.All(game.Flies, x => Assert.True(x.GetFirstComponent<FlyAwayComponent>().IsEnabled));
             });
+            // the trace fades out over two seconds from the last landing: still drawn now
+            Assert.True(_f.Render(game.EntityComponentSystem.GetSystem<TraceSystem>().Draw).Count(x => x.B > 0) > 1000);
             _f.Step(1);
             _f.Run(() =>
             {
@@ -217,6 +220,10 @@ namespace Froggy.Tests
             _f.Press(back, 0.5);
             _f.Step(0.6);
             Assert.True(_f.Run(() => game.IsVisible));
+            _f.Touch(back, 0.5);
+            _f.Touch(back, 0.5);
+            _f.Step(0.6);
+            Assert.True(_f.Run(() => game.IsVisible && back.GetFirstComponent<TouchListenerComponent>().Holded == 0));
 
             _f.Press(back, 0.8);
             var picker = _f.Screen<LevelPickerScreen>();

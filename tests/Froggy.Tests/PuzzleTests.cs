@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Froggy.Android.Entities;
 using Froggy.Android.Entities.Components;
@@ -94,6 +95,14 @@ namespace Froggy.Tests
             _f.Press(tile.Entity, 1 / 60.0);
             Assert.True(_f.StepUntil(() => !Turning(puzzle), 1));
             Assert.Equal(before + 90, _f.Run(() => Degrees(tile)));
+            _f.Run(() =>
+            {
+                tile.Rotate(2);
+                for (var i = 0; i < 60; i++)
+                    _f.Game.Frame(TimeSpan.FromSeconds(0.021), false);
+            });
+            Assert.False(_f.Run(() => Turning(puzzle)));
+            Assert.Equal(before + 270, _f.Run(() => Degrees(tile)));
 
             for (var i = 0; i < 100 && _f.Run(() => tiles.Any(x => !x.IsRight) || Turning(puzzle)); i++)
             {
@@ -120,6 +129,7 @@ namespace Froggy.Tests
                 Assert.True(picker.EnableUserInput);
                 Assert.All(Enumerable.Range(0, 6), i => Assert.Equal(1f, Get(picker, "PuzzleLevel" + i).GetFirstComponent<SpriteComponent>().Alpha));
                 Assert.All(tiles, x => Assert.DoesNotContain(x.Entity, puzzle.EntityComponentSystem.Entities));
+                Assert.Empty(puzzle.EntityComponentSystem.Entities.GetComponents<PuzzlePartComponent>());
             });
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Froggy.Android;
 using Froggy.Android.Entities;
 using Froggy.Android.Entities.Components;
+using Froggy.Android.Entities.Systems;
 using Froggy.Android.Localization;
 using Froggy.Android.Managers;
 using Froggy.Android.Screens;
@@ -101,6 +102,37 @@ namespace Froggy.Tests
                 } while (seen.Last() != language && seen.Count < 8);
                 Assert.Equal(new[] { "ar", "en", "ja", "zh" }, seen.OrderBy(x => x, StringComparer.Ordinal));
                 Assert.Equal(seen.Count, texts.Count);
+            }
+            finally
+            {
+                Restore(language, hints, sound, music);
+            }
+        }
+
+        /// <summary>Japanese texts are drawn with their own font: a centred one (the puzzle picker's 3x4) is centred by that font's width.</summary>
+        [Fact]
+        public void CentredTextsStayCentredInALanguageWithItsOwnFont()
+        {
+            var data = FroggyGame.UserData;
+            var (language, hints, sound, music) = (Language(), data.GetHintsSetting(), data.GetSoundLevel(), data.GetMusicLevel());
+            try
+            {
+                Restore("ja", hints, sound, music);
+                var picker = _f.Open<PuzzlePickerScreen>(1);
+                var (label, others) = _f.Run(() =>
+                {
+                    var texts = picker.EntityComponentSystem.Entities.GetComponents<TextStringComponent>();
+                    var chosen = picker.EntityComponentSystem.Entities.GetEntityByName("diffButton0").GetFirstComponent<TextStringComponent>();
+                    var shown = texts.Where(x => x != chosen && x.IsVisible).ToArray();
+                    foreach (var x in shown)
+                        x.IsVisible = false;
+                    return (chosen, shown);
+                });
+                var pixels = _f.Render(picker.EntityComponentSystem.GetSystem<TextSystem>().Draw);
+                _f.Run(() => Array.ForEach(others, x => x.IsVisible = true));
+                var columns = pixels.Select((c, i) => (c, i % 1280)).Where(x => x.c.A > 0).Select(x => x.Item2).ToArray();
+                var centre = (label.PositionComponent.Position + label.Offset).X;
+                Assert.InRange((columns.Min() + columns.Max()) / 2f, centre - 2, centre + 2);
             }
             finally
             {

@@ -100,13 +100,17 @@ namespace Froggy.Android.Entities
         public bool Remove(Entity item)
         {
             var list = new List<Entity>(_entities);
-            list.Remove(item);
+            if (!list.Remove(item))
+                return false;
             _entities = list.ToArray();
             _entitiesByNames.Remove(item.Name);
+            foreach (var text in item.Components.OfType<TextStringComponent>())
+                text.Release();
+            PrepareLookups();
             return true;
         }
 
         public int Count => _entities.Length;
-        public bool IsReadOnly => true;
+        public bool IsReadOnly => false;
     }
 }

@@ -99,6 +99,7 @@ namespace Froggy.Android.Entities
                 {
                     DestroyEntity(_dyingEntities[i].Entity);
                     _dyingEntities.Remove(_dyingEntities[i]);
+                    i--;
                 }
             }
 

@@ -73,7 +73,7 @@ namespace Froggy.Android.Screens
 				Card.Shuffle();
 			}
 
-			if (partsProgress > 0 && partsProgress < 1)
+			if (partsProgress > 0 && partsProgress <= 1)
 			{
 				var parts = Card.Parts;
 				var ub0 = parts.GetUpperBound(0);

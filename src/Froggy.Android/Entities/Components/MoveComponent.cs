@@ -27,7 +27,8 @@ namespace Froggy.Android.Entities.Components
             get
             {
                 var r = (Position - OldPosition);
-                r.Normalize();
+                if (r != Vector2.Zero)
+                    r.Normalize();
                 return r;
             }
         }

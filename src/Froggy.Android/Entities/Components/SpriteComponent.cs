@@ -113,7 +113,7 @@ namespace Froggy.Android.Entities.Components
         {
             if (!IsDependencySatisfied) return;
             BoundingBox = new RectangleF(this.Position - Origin, TextureRegion.Bounds.Size.ToVector2()*Scale);
-            AABB = new AABB(BoundingBox.Center, new Vector2(BoundingBox.Width *Scale.X/2f, BoundingBox.Height*Scale.Y/2));
+            AABB = new AABB(BoundingBox.Center, new Vector2(BoundingBox.Width/2f, BoundingBox.Height/2));
         }
 
        public Vector2 Position

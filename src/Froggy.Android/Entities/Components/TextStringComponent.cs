@@ -13,15 +13,23 @@ namespace Froggy.Android.Entities.Components
 
        public TextStringComponent()
         {
-            DependencyService.Get<ILocalize>().LanguageChanged+=((sender,args)=>
-            {
+            DependencyService.Get<ILocalize>().LanguageChanged+=OnLanguageChanged;
+        }
+
+        private void OnLanguageChanged(object sender, EventArgs args)
+        {
                 if (!string.IsNullOrWhiteSpace(ResourceStringKey))
                     Text = ResourceHelper.Localize(ResourceStringKey);
                 if (TextInvoker != null)
                 {
                     Text = TextInvoker.Invoke();
                 }
-            });
+        }
+
+        /// <summary>Stops following the language: the entity has left its collection.</summary>
+        public void Release()
+        {
+            DependencyService.Get<ILocalize>().LanguageChanged-=OnLanguageChanged;
         }
         [DependentComponent(IncludeProperties = true)]
         public PositionComponent PositionComponent { get;protected set; }

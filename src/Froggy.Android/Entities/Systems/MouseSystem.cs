@@ -44,7 +44,7 @@ namespace Froggy.Android.Entities.Systems
         private void ProcessSpriter(GameTime gameTime, MouseListenerComponent component)
         {
             var spriterComponent = component.Entity.GetFirstComponent<SpriterComponent>();
-            if (spriterComponent == null || !spriterComponent.IsVisible || spriterComponent.Animator.Scale == Vector2.Zero || spriterComponent.Hitbox.Size == Size2.Empty || !_parent.Screen.EnableUserInput) return;
+            if (spriterComponent == null || !spriterComponent.IsVisible || spriterComponent.Animator.Scale == Vector2.Zero || spriterComponent.Hitbox.Size == Size2.Empty || !component.IsEnabled || !_parent.Screen.EnableUserInput) return;
             component.WasHovered = component.IsHover;
             component.IsHover = spriterComponent.Hitbox.Contains(Game.UserInputComponent.MouseState.Position);
             component.WasClicked = component.IsClicked;

@@ -38,7 +38,7 @@ namespace Froggy.Android.Entities.Systems
 
           puzzlePart.RotationStartAngle = spriteComponent.Rotation;
 
-          var v = (float)(puzzlePart.Timer.CurrentTime.TotalMilliseconds / 1000.0 * Speed);
+          var v = (float)(puzzlePart.Timer.CurrentTime.TotalMilliseconds / puzzlePart.Timer.Interval.TotalMilliseconds);
 
           if (Math.Abs(v - 1f) <= 0.001)
           {

@@ -37,7 +37,7 @@ namespace Froggy.Android.Entities.Systems
       var components = GetComponents<SpriteComponent>();
 
       var matrix = _viewportAdapter.GetScaleMatrix();
-      Game.MainSpriteBatch.Begin(SortMode, BlendState, SamplerState.AnisotropicClamp, DepthStencilState, RasterizerState, Effect, matrix);
+      Game.MainSpriteBatch.Begin(SortMode, BlendState, SamplerState ?? SamplerState.AnisotropicClamp, DepthStencilState, RasterizerState, Effect, matrix);
 
       foreach (var component in components)
       {

@@ -69,7 +69,7 @@ namespace Froggy.Android.Entities.Systems
             float x = 0;
             if (component.Alignment == TextAlignment.Center)
             {
-              x = _fonts[component.Font].MeasureString(component.Text).Width / 2;
+              x = (component.Font == GameFont.Main ? font.MeasureString(component.Text ?? string.Empty).X : _fonts[component.Font].MeasureString(component.Text).Width) / 2;
             }
 
             if (component.Font == GameFont.Main)

@@ -61,6 +61,7 @@ namespace Froggy.Android.Entities.Systems
           continue;
         }
 
+        var tap = default(TouchLocation);
         foreach (var touch in moveOrPressOrUp)
         {
           var pos = _parent.Engine.CameraComponent.ViewportAdapter.PointToScreen(touch.Position.ToPoint());
@@ -77,6 +78,7 @@ namespace Froggy.Android.Entities.Systems
 
           if (component.IsTapped)
           {
+            tap = touch;
             break;
           }
         }
@@ -86,7 +88,7 @@ namespace Froggy.Android.Entities.Systems
           // Short tap
           if (component.IsTapped && _parent.Screen.FadeTransition == ScreenTransition.None)
           {
-            if (touches.Any(x => x.State == TouchLocationState.Released))
+            if (tap.State == TouchLocationState.Released)
             {
               component.RequestRunAction = true;
             }
@@ -96,7 +98,7 @@ namespace Froggy.Android.Entities.Systems
         else if (component.Entity.Name == "BackToMenuButton" &&
                  component.HoldTime != 0 && component.IsTapped && _parent.Screen.FadeTransition == ScreenTransition.None)
         {
-          if (touches.Any(x => x.State == TouchLocationState.Moved || x.State == TouchLocationState.Pressed))
+          if (tap.State == TouchLocationState.Moved || tap.State == TouchLocationState.Pressed)
           {
             if (component.Holded >= component.HoldTime)
             {
@@ -108,6 +110,14 @@ namespace Froggy.Android.Entities.Systems
               component.Holded += gameTime.ElapsedGameTime.Milliseconds;
             }
           }
+          else
+          {
+            component.Holded = 0;
+          }
+        }
+        else
+        {
+          component.Holded = 0;
         }
       }
 

@@ -58,7 +58,7 @@ namespace Froggy.Android.Entities.Systems
         var end = component.PositionComponent.Position;
         var curTime = Game.ScreenComponent.FindScreen<InGameScreen>().LevelEndTimer.CurrentTime;
         var anim = curTime.TotalMilliseconds > 0
-          ? MathHelper.Lerp(0.0f, 1.0f, 1.0f - 2000.0f / (float) Math.Min(2000.0d, curTime.TotalMilliseconds))
+          ? MathHelper.Lerp(0.0f, 1.0f, 1.0f - (float) Math.Min(2000.0d, curTime.TotalMilliseconds) / 2000.0f)
             : 1;
 
         if (i != components.Length - 2)

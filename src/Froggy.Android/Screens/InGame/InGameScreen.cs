@@ -40,12 +40,6 @@ namespace Froggy.Android.Screens
             foreach (var e in Platforms)
                 e.GetFirstComponent<TracePointComponent>().IsVisiable = false;
 
-            if (Flies != null && Flies.Any())
-            {
-                foreach (var entity in Flies)
-                    EntityComponentSystem.DestroyEntity(entity);
-            }
-
             GuiLayer.Reset();
             LevelEndPopupScreen.Reset();
             _usedHints.Clear();
@@ -211,6 +205,11 @@ namespace Froggy.Android.Screens
                     level.Result.Position,
                     CurrentLevel.Result.RaysOffset);
             // create flies
+            if (Flies != null && Flies.Any())
+            {
+                foreach (var entity in Flies)
+                    EntityComponentSystem.DestroyEntity(entity);
+            }
             Flies =
                 Enumerable.Range(0, (int)Math.Max(3, Math.Round(jpNodes.Length / 2.5f)))
                     .Select(
