@@ -4,7 +4,6 @@ using Froggy.Android.Entities.Components;
 using Froggy.Android.Entities.Components.Debug;
 using Froggy.Android.Entities.Systems;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace Froggy.Tests
@@ -29,23 +28,13 @@ namespace Froggy.Tests
             var game = Play.Level(_f);
             _f.Run(() =>
             {
-                var device = _f.Game.GraphicsDevice;
                 var time = new GameTime(TimeSpan.FromSeconds(1), GameFixture.FrameTime);
                 var system = new DebugOverlaySystem(game.EntityComponentSystem);
                 var overlay = new DebugOverlay(_f.Game) { Visible = true };
                 overlay.Watch("Jump", Play.Player(game), nameof(PlayerComponent.JumpTime));
                 overlay.Update(time);
-                using var target = new RenderTarget2D(device, 1280, 800);
                 foreach (var draw in new Action<GameTime>[] { system.Draw, overlay.Draw })
-                {
-                    device.SetRenderTarget(target);
-                    device.Clear(Color.Transparent);
-                    draw(time);
-                    device.SetRenderTarget(null);
-                    var pixels = new Color[1280 * 800];
-                    target.GetData(pixels);
-                    Assert.True(pixels.Count(x => x.A > 0) > 1000);
-                }
+                    Assert.True(_f.Render(draw).Count(x => x.A > 0) > 1000);
             });
         }
     }
