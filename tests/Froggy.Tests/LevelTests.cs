@@ -82,7 +82,7 @@ namespace Froggy.Tests
             var last = _f.Run(() => game.Platforms.Count - 1);
             for (var i = 1; i < last; i++)
                 Assert.True(Play.Jump(_f, game, i));
-            _f.Run(() => Assert.All(game.Platforms.Skip(1).Take(last - 1), x => Assert.True(x.GetFirstComponent<TracePointComponent>().IsVisiable)));
+            _f.Run(() => Assert.All(game.Platforms.Skip(1).Take(last - 1), x => Assert.True(x.GetFirstComponent<TracePointComponent>().IsVisible)));
             var solution = _f.Run(() => game.Solution.GetComponentByTagName("Solution"));
             var fliesBefore = _f.Run(() => game.Flies.Select(x => Vector2.Distance(x.GetFirstComponent<SpriterComponent>().Position, game.Solution.Position)).ToArray());
             Assert.Equal(Vector2.Zero, solution.Scale);

@@ -115,7 +115,7 @@ namespace Froggy.Tests
             _f.Run(() =>
             {
                 Assert.Equal(TimerState.Started, puzzle.WinTimer.State);
-                Assert.True(puzzle.Fireworks.GetFirstComponent<ParticleComponent>().IsVisiable);
+                Assert.True(puzzle.Fireworks.GetFirstComponent<ParticleComponent>().IsVisible);
             });
             var upright = _f.Run(() => Degrees(tiles[0]));
             _f.Press(tiles[0].Entity, 1 / 60.0);

@@ -8,7 +8,7 @@ namespace Froggy.Android.Components
     public class UserInputComponent : EngineComponent
     {
         private readonly FroggyGame _game;
-        private TouchListener _touchListiner;
+        private TouchListener _touchListener;
 
         public MouseState MouseState { get; set; }
 
@@ -47,8 +47,8 @@ namespace Froggy.Android.Components
 
         public override void Initialize()
         {
-            _touchListiner = new TouchListener();
-            Game.Components.Add(new InputListenerComponent(_game, new InputListener[] {_touchListiner}));
+            _touchListener = new TouchListener();
+            Game.Components.Add(new InputListenerComponent(_game, new InputListener[] {_touchListener}));
             base.Initialize();
         }
     }

@@ -148,7 +148,7 @@ namespace Froggy.Android.Screens
 				puzzleGame.WinTimer.Start();
 				puzzleGame.WinSoundEffect.Play(0.8f, 0, 0);
 
-				puzzleGame.Fireworks.GetFirstComponent<ParticleComponent>().IsVisiable = true;
+				puzzleGame.Fireworks.GetFirstComponent<ParticleComponent>().IsVisible = true;
 
 				var parts2 = puzzleGame.Card.Parts;
 				var ub0_2 = parts2.GetUpperBound(0);

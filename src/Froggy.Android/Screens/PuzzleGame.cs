@@ -44,7 +44,7 @@ namespace Froggy.Android.Screens
 			WinTimer.Stop();
 			BackButton.Entity.GetFirstComponent<BubbleAnimatorComponent>().Play();
 			_startShuffle = false;
-			Fireworks.GetFirstComponent<ParticleComponent>().IsVisiable = false;
+			Fireworks.GetFirstComponent<ParticleComponent>().IsVisible = false;
 		}
 
 		public override void Update(GameTime gameTime)
@@ -113,15 +113,15 @@ namespace Froggy.Android.Screens
 			// Define the fireworks effect
 			Fireworks = EntityComponentSystem.CreateEntity("fireworks");
 			var fireworksEntity = Fireworks;
-			var emiter = new ParticleComponent(
+			var emitter = new ParticleComponent(
 				new[]
 				{
 					cg.Content.Load<Texture2D>("Sprites/star"),
 					cg.Content.Load<Texture2D>("Sprites/star2"),
 					cg.Content.Load<Texture2D>("Sprites/star3"),
 				}, 80, new BoxProfile() { Width = 800, Height = 1068})
-			{ IsVisiable = false };
-			fireworksEntity.AttachComponent(emiter);
+			{ IsVisible = false };
+			fireworksEntity.AttachComponent(emitter);
 		}
 
 		public override void Draw(GameTime gameTime)

@@ -12,7 +12,7 @@ namespace Froggy.Android.Entities.Components
 	{
 		private readonly float _amount;
 		private readonly float _shift;
-		private readonly float _vloume;
+		private readonly float _volume;
 		private readonly float _seconds;
 		private readonly SoundEffect _fadeInSound;
 
@@ -26,13 +26,13 @@ namespace Froggy.Android.Entities.Components
 
 		public bool IsSecondRun { get; protected set; }
 
-		public BubbleAnimatorComponent(float amount, float seconds, SoundEffect fadeInSound, float shift, float vloume = 0.1f)
+		public BubbleAnimatorComponent(float amount, float seconds, SoundEffect fadeInSound, float shift, float volume = 0.1f)
 		{
 			_amount = amount;
 			_seconds = seconds;
 			_fadeInSound = fadeInSound;
 			_shift = shift;
-			_vloume = vloume;
+			_volume = volume;
 
 			Init(0, amount, seconds, Elastic.EaseOut);
 		}
@@ -67,7 +67,7 @@ namespace Froggy.Android.Entities.Components
 			{
 				if(_fadeInSound != null)
 				{
-					var volume = FroggyGame.UserData.GetSoundLevel() * _vloume;
+					var volume = FroggyGame.UserData.GetSoundLevel() * _volume;
 					_fadeInSound.Play(volume, _shift, 0);
 				}
 			}

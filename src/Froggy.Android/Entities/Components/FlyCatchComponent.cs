@@ -101,7 +101,7 @@ namespace Froggy.Android.Entities.Components
                         onlyTongue.ScaleY = 0;
                         flyCatchComponent.FroggySpriter.Animator.Play("Catch");
                         flyCatchComponent.FroggySpriter.Animator.Speed = 0;
-                        flyCatchComponent.FroggySpriter.FilpHorizontal = fly.Position.X > froggy.Position.X;
+                        flyCatchComponent.FroggySpriter.FlipHorizontal = fly.Position.X > froggy.Position.X;
                         flyCatchComponent.FroggySpriter.Animator.Progress = (float) ((angle + 25) / 115);
 
                         startTongue.Angle = onlyTongue.Angle = (float)angle - 90;
@@ -115,7 +115,7 @@ namespace Froggy.Android.Entities.Components
                             {
                                 var flip = flyCatchComponent.Timer.CurrentTime.TotalMilliseconds > flyCatchComponent.Timer.Interval.TotalMilliseconds / 2f;
 
-                                var progerssss = (float) (flyCatchComponent.Timer.CurrentTime.TotalMilliseconds /
+                                var progress = (float) (flyCatchComponent.Timer.CurrentTime.TotalMilliseconds /
                                            flyCatchComponent.Timer.Interval.TotalMilliseconds) * (flip ? -2f : 2f) + (flip ? 2:0);
                                 
                                 if (flip && distance <= 237 && fly.IsVisible)
@@ -130,8 +130,8 @@ namespace Froggy.Android.Entities.Components
                                 }
 
                                 startTongue.ScaleY = onlyTongue.ScaleY = MathHelper.SmoothStep(0, (float) Math.Min(distance, 237) / 237f * 2,
-                                progerssss);
-                                startTongue.ScaleX = onlyTongue.ScaleX = MathHelper.SmoothStep(5, 2, progerssss);
+                                progress);
+                                startTongue.ScaleX = onlyTongue.ScaleX = MathHelper.SmoothStep(5, 2, progress);
                             }
                             else
                             {

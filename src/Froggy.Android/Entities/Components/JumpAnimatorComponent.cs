@@ -19,20 +19,20 @@ namespace Froggy.Android.Entities.Components
 
         public CountdownTimer CompressionClock { get; protected set; }
 
-        private bool _isCompressionComplite;
+        private bool _isCompressionComplete;
 
         /// <summary>
         /// Прогресс анимации фронгги, которая эмулирует сжатие перед прыжком
         /// </summary>
         public float CompressionAmount => (float) (CompressionClock.CurrentTime.TotalMilliseconds/CompressionClock.Interval.TotalMilliseconds);
 
-        public bool IsCompressionComplite
+        public bool IsCompressionComplete
         {
-            get => _isCompressionComplite;
+            get => _isCompressionComplete;
             set
             {
-                _isCompressionComplite = value;
-                if (_isCompressionComplite)
+                _isCompressionComplete = value;
+                if (_isCompressionComplete)
                 {
                     TweenerScale.Start();
                 }
@@ -53,7 +53,7 @@ namespace Froggy.Android.Entities.Components
             TweenerScale = new Tweener(0.15f, 0, TimeSpan.FromMilliseconds(1700), Elastic.EaseOut);
             TweenerScale.Stop();
 
-            IsCompressionComplite = false;
+            IsCompressionComplete = false;
             Init(2.2f, Elastic.EaseOut);
             CompressionClock.Restart();
             CompressionClock.Start();
@@ -72,21 +72,21 @@ namespace Froggy.Android.Entities.Components
 
 
                 var spriter = jumpAnimatorComponent.Entity.GetFirstComponent<SpriterComponent>();
-                if (!jumpAnimatorComponent.IsCompressionComplite)
+                if (!jumpAnimatorComponent.IsCompressionComplete)
                 {
                     var offset = MathHelper.SmoothStep(0, 0.11f, jumpAnimatorComponent.CompressionAmount);
-                    spriter.Animator.Scale = spriter.BaseScale + new Vector2(offset * (spriter.FilpHorizontal ? 1 : -1), -offset);
+                    spriter.Animator.Scale = spriter.BaseScale + new Vector2(offset * (spriter.FlipHorizontal ? 1 : -1), -offset);
                 }
 
-                if (jumpAnimatorComponent.TweenerScale.Running && jumpAnimatorComponent.IsCompressionComplite)
+                if (jumpAnimatorComponent.TweenerScale.Running && jumpAnimatorComponent.IsCompressionComplete)
                 {
                     var offset = MathHelper.Min(jumpAnimatorComponent.TweenerScale.Position, 0.06f);
-                    spriter.Animator.Scale = spriter.BaseScale + new Vector2(offset * (spriter.FilpHorizontal ? 1 : -1), -offset);
+                    spriter.Animator.Scale = spriter.BaseScale + new Vector2(offset * (spriter.FlipHorizontal ? 1 : -1), -offset);
                 }
 
-                if (jumpAnimatorComponent.CompressionClock.CurrentTime.TotalMilliseconds >= jumpAnimatorComponent.CompressionClock.Interval.TotalMilliseconds && !jumpAnimatorComponent.IsCompressionComplite)
+                if (jumpAnimatorComponent.CompressionClock.CurrentTime.TotalMilliseconds >= jumpAnimatorComponent.CompressionClock.Interval.TotalMilliseconds && !jumpAnimatorComponent.IsCompressionComplete)
                 {
-                    jumpAnimatorComponent.IsCompressionComplite = true;
+                    jumpAnimatorComponent.IsCompressionComplete = true;
                     spriter.Animator.Play("Jump1");
                     var randPitch = new Random().Next(-15, 15)/100f;
                     var volume = FroggyGame.UserData.GetSoundLevel();

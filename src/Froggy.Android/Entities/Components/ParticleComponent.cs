@@ -21,11 +21,11 @@ namespace Froggy.Android.Entities.Components
             var rnd = new Random();
             ParticleEffect = new ParticleEffect
             {
-                Emitters = textures.Select((x, i) => CreateEmmiter(x, qty, i + 1 + rnd.Next(8000),profile)).ToArray()
+                Emitters = textures.Select((x, i) => CreateEmitter(x, qty, i + 1 + rnd.Next(8000),profile)).ToArray()
             };
         }
 
-        private static ParticleEmitter CreateEmmiter(Texture2D texture, int qty, int seed, Profile profile = null)
+        private static ParticleEmitter CreateEmitter(Texture2D texture, int qty, int seed, Profile profile = null)
         {
             var profile1 = profile ??
                            new CustomRingProfile(seed)
@@ -75,7 +75,7 @@ namespace Froggy.Android.Entities.Components
             return emitter;
         }
 
-        public bool IsVisiable { get; set; }
+        public bool IsVisible { get; set; }
 
         public static void Process(ParticleComponent[] components, GameTime gameTime)
         {

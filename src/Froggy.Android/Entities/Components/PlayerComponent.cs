@@ -41,7 +41,7 @@ namespace Froggy.Android.Entities.Components
             JumpVector = new[] {CurrentPlatform.Position, TargetPlatform.Position};
             JumpTime = 0;
             SpriterComponent.Animator.Transition("Idle", 1);
-            SpriterComponent.FilpHorizontal = CurrentPlatform.Position.X < TargetPlatform.Position.X;
+            SpriterComponent.FlipHorizontal = CurrentPlatform.Position.X < TargetPlatform.Position.X;
             JumpAnimatorComponent.Play();
         }
 

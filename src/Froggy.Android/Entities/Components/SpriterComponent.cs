@@ -13,9 +13,9 @@ namespace Froggy.Android.Entities.Components
                 Hitbox = new RectangleF(Animator.Position.X - Hitbox.Width/2, Animator.Position.Y - Hitbox.Height/2, Hitbox.Width, Hitbox.Height);
             } }
 
-        public bool FilpHorizontal { get; set; }
+        public bool FlipHorizontal { get; set; }
 
-        public Vector2 BaseScale => new Vector2(0.35f * (FilpHorizontal ? 1 : -1),0.35f);
+        public Vector2 BaseScale => new Vector2(0.35f * (FlipHorizontal ? 1 : -1),0.35f);
         public Vector2 Offset { get; set; }
 
         public SpriterComponent(MonoGameAnimator animator)

@@ -7,7 +7,7 @@ namespace Froggy.Android.Entities.Components
         [ComponentProperty]
         public int Order { get; set; }
 
-        public bool IsVisiable { get; set; }
+        public bool IsVisible { get; set; }
 
         [DependentComponent]
         public PositionComponent PositionComponent { get; set; }

@@ -17,7 +17,7 @@ namespace Froggy.Android.Entities.Factories
 		private static FastRandom _rnd = new FastRandom((new Random()).Next());
 		public static Texture2D[] PlatformTextures { get; private set; }
 
-		public static void Initializate(ContentManager content)
+		public static void Initialize(ContentManager content)
 		{
 			PlatformTextures = new []
 			{

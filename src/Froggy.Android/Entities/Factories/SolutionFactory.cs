@@ -15,7 +15,7 @@ namespace Froggy.Android.Entities.Factories
 			if (entity != null)
 				ecs.Entities.Remove(entity);
 			entity = ecs.CreateEntity("solution");
-			entity.AttachComponent(new ParticleComponent(starsTextures, 50, null) { IsVisiable = false });
+			entity.AttachComponent(new ParticleComponent(starsTextures, 50, null) { IsVisible = false });
 			entity.AttachComponent(new SpriteComponent(rays) { Tag = "Rays", Offset = raysOffset });
 			entity.AttachComponent(new SpriteComponent(rays) { Tag = "Rays2", Color = Color.Blue, Alpha = 0.3f, Scale = new Vector2(1.5f), Offset = raysOffset});
 			entity.AttachComponent(new SpriteComponent(texture) { Tag = "Solution" });

@@ -36,7 +36,7 @@ namespace Froggy.Android.Entities.Systems
 
                     if (player.TargetPlatform != null)
                     {
-                        if (player.JumpAnimatorComponent.IsCompressionComplite)
+                        if (player.JumpAnimatorComponent.IsCompressionComplete)
                         {
                             var height = (float)(System.Math.Sin(System.Math.PI * player.JumpTime) * 75.15f);
                             spriter.Position = Vector2.SmoothStep(player.JumpVector[0], player.JumpVector[1], player.JumpTime) + new Vector2(0, -height);

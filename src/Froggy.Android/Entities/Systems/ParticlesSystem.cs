@@ -26,7 +26,7 @@ namespace Froggy.Android.Entities.Systems
 
       foreach (var component in components)
       {
-        if (component.IsVisiable)
+        if (component.IsVisible)
         {
           Game.MainSpriteBatch.Draw(component.ParticleEffect);
         }

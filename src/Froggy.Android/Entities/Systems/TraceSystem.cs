@@ -42,7 +42,7 @@ namespace Froggy.Android.Entities.Systems
 
       int length = GetComponents<TracePointComponent>().Count();
       var components = GetComponents<TracePointComponent>()
-        .Where(x => x.IsVisiable)
+        .Where(x => x.IsVisible)
         .OrderBy(x => x.Order)
         .ToArray();
 

@@ -38,7 +38,7 @@ namespace Froggy.Android.Screens
                 Froggy.GetFirstComponent<SpriterComponent>().IsVisible = true;
 
             foreach (var e in Platforms)
-                e.GetFirstComponent<TracePointComponent>().IsVisiable = false;
+                e.GetFirstComponent<TracePointComponent>().IsVisible = false;
 
             GuiLayer.Reset();
             LevelEndPopupScreen.Reset();
@@ -49,7 +49,7 @@ namespace Froggy.Android.Screens
         public override void LoadContent()
         {
             base.LoadContent();
-            Entities.Factories.PlatformFactory.Initializate(cg.Content);
+            Entities.Factories.PlatformFactory.Initialize(cg.Content);
             FlyCatchComponent.Initialize(cg.Content.Load<SoundEffect>("Sound/eat"),
                 cg.Content.Load<SoundEffect>("Sound/tongue"));
             Froggy = Entities.Factories.PlayerFactory.CreatePlayer(EntityComponentSystem, cg.Content.Load<SoundEffect>("Sound/jump"));
@@ -141,7 +141,7 @@ namespace Froggy.Android.Screens
             LevelEndTimer.Start();
             Solution.GetFirstComponent<BubbleAnimatorComponent>().Play();
             Solution.GetFirstComponent<FlashAnimatorComponent>().Play();
-            Solution.GetFirstComponent<ParticleComponent>().IsVisiable = true;
+            Solution.GetFirstComponent<ParticleComponent>().IsVisible = true;
             foreach (var platform in Platforms)
             {
                 var disappearComp = platform.GetFirstComponent<DisappearAnimatorComponent>();
@@ -157,7 +157,7 @@ namespace Froggy.Android.Screens
 
         }
 
-        public SoundEffect LadingSound { get; set; }
+        public SoundEffect LandingSound { get; set; }
 
         public void LoadLevel(LevelInfo level, Action afterLoad)
         {
@@ -291,7 +291,7 @@ namespace Froggy.Android.Screens
                     if (currCaption == "0")
                         player.CurrentPlatform.GetFirstComponent<DisappearAnimatorComponent>().Play();
                     player.JumpTo(targetPlatform);
-                    targetPlatform.GetFirstComponent<TracePointComponent>().IsVisiable = true;
+                    targetPlatform.GetFirstComponent<TracePointComponent>().IsVisible = true;
                     if (_usedHints.Count() >= cg.UserDataManager.GetHintsSetting().HintsToInt())
                         GuiLayer.SetHelpButtonVisible(false);
                 }

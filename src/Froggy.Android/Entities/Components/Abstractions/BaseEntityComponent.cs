@@ -38,10 +38,10 @@ namespace Froggy.Android.Entities.Components
 
         protected virtual void ResolveDependency()
         {
-            foreach (var dependetComponent in _relatedComponents)
+            foreach (var dependentComponent in _relatedComponents)
             {
-                if (dependetComponent.GetValue(this) == null)
-                    dependetComponent.SetValue(this, Entity.Components.FirstOrDefault(x => x.GetType() == dependetComponent.PropertyType));
+                if (dependentComponent.GetValue(this) == null)
+                    dependentComponent.SetValue(this, Entity.Components.FirstOrDefault(x => x.GetType() == dependentComponent.PropertyType));
             }
 
             // Если все зависимости существуют

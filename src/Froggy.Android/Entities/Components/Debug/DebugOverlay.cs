@@ -101,14 +101,14 @@ namespace Froggy.Android.Entities.Components.Debug
         {
             this.Name = name;
             this.Target = target.GetType().GetProperty(propName);
-            this.PropetyOwner = target;
+            this.PropertyOwner = target;
         }
 
         public string Name { get; set; }
 
         public object Target { get; set; }
 
-        public object PropetyOwner { get; set; }
+        public object PropertyOwner { get; set; }
 
         public string Value { get; private set; }
 
@@ -121,7 +121,7 @@ namespace Froggy.Android.Entities.Components.Debug
                 var prop = this.Target as System.Reflection.PropertyInfo;
                 if (prop != null)
                 {
-                    var val = prop.GetValue(this.PropetyOwner);
+                    var val = prop.GetValue(this.PropertyOwner);
                     this.Value = val.ToString();
                     this.IsError = false;
                 }
