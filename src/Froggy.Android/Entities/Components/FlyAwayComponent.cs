@@ -1,4 +1,5 @@
 
+using System;
 using Microsoft.Xna.Framework;
 
 using MonoGame.Extended;
@@ -40,8 +41,8 @@ namespace Froggy.Android.Entities.Components
                     continue;
                 }
 
-                flyAwayComponent.Speed += (gameTime.ElapsedGameTime.Ticks / 10000f) / 20f;
-                flyAwayComponent.Entity.GetFirstComponent<SpriterComponent>().Position += flyAwayComponent.Direction * flyAwayComponent.Speed * (gameTime.ElapsedGameTime.Ticks / 10000f) / 20f;
+                flyAwayComponent.Speed += (gameTime.ElapsedGameTime.Ticks / (float)TimeSpan.TicksPerMillisecond) / 20f;
+                flyAwayComponent.Entity.GetFirstComponent<SpriterComponent>().Position += flyAwayComponent.Direction * flyAwayComponent.Speed * (gameTime.ElapsedGameTime.Ticks / (float)TimeSpan.TicksPerMillisecond) / 20f;
             }
         }
     }

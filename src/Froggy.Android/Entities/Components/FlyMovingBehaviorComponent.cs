@@ -36,16 +36,16 @@ namespace Froggy.Android.Entities.Components
 
         public static void Process(FlyMovingBehaviorComponent[] components, GameTime gameTime)
         {
-            foreach (var floatingAnimatorComponent in components)
+            foreach (var flyMovingBehaviorComponent in components)
             {
-                if (!floatingAnimatorComponent.Entity.GetFirstComponent<SpriterComponent>().IsVisible || !floatingAnimatorComponent.IsEnabled)
+                if (!flyMovingBehaviorComponent.Entity.GetFirstComponent<SpriterComponent>().IsVisible || !flyMovingBehaviorComponent.IsEnabled)
                 {
                     continue;
                 }
 
-                floatingAnimatorComponent.OffsetY = (float)Math.Sin(((float)gameTime.TotalGameTime.TotalSeconds + floatingAnimatorComponent.StartOffset) * floatingAnimatorComponent._multiplyY) * 16;
-                floatingAnimatorComponent.OffsetX = (float)Math.Cos(((float)gameTime.TotalGameTime.TotalSeconds + floatingAnimatorComponent.StartOffset) * floatingAnimatorComponent._multiplyX) * 19;
-                floatingAnimatorComponent.Entity.GetFirstComponent<SpriterComponent>().Position = floatingAnimatorComponent.InitialOffset + new Vector2(floatingAnimatorComponent.OffsetX/2, floatingAnimatorComponent.OffsetY) * (gameTime.ElapsedGameTime.Ticks / 10000f) / 15f;
+                flyMovingBehaviorComponent.OffsetY = (float)Math.Sin(((float)gameTime.TotalGameTime.TotalSeconds + flyMovingBehaviorComponent.StartOffset) * flyMovingBehaviorComponent._multiplyY) * 16;
+                flyMovingBehaviorComponent.OffsetX = (float)Math.Cos(((float)gameTime.TotalGameTime.TotalSeconds + flyMovingBehaviorComponent.StartOffset) * flyMovingBehaviorComponent._multiplyX) * 19;
+                flyMovingBehaviorComponent.Entity.GetFirstComponent<SpriterComponent>().Position = flyMovingBehaviorComponent.InitialOffset + new Vector2(flyMovingBehaviorComponent.OffsetX/2, flyMovingBehaviorComponent.OffsetY) * (gameTime.ElapsedGameTime.Ticks / (float)TimeSpan.TicksPerMillisecond) / 15f;
             }
         }
     }

@@ -34,23 +34,23 @@ namespace Froggy.Android.Entities.Components
 
         public static void Process(HoverFadeComponent[] components, GameTime gameTime)
         {
-            foreach (var entity in components)
+            foreach (var hoverFadeComponent in components)
             {
-                if (entity.MouseListenerComponent.IsHover && !entity.MouseListenerComponent.WasHovered)
+                if (hoverFadeComponent.MouseListenerComponent.IsHover && !hoverFadeComponent.MouseListenerComponent.WasHovered)
                 {
-                    entity.Tweener.Stop();
-                    entity.Tweener.Start();
+                    hoverFadeComponent.Tweener.Stop();
+                    hoverFadeComponent.Tweener.Start();
                 }
 
-                if (!entity.MouseListenerComponent.IsHover && !entity.MouseListenerComponent.WasHovered && !entity.Tweener.Running && entity.SpriteComponent.Alpha != 1)
+                if (!hoverFadeComponent.MouseListenerComponent.IsHover && !hoverFadeComponent.MouseListenerComponent.WasHovered && !hoverFadeComponent.Tweener.Running && hoverFadeComponent.SpriteComponent.Alpha != 1)
                 {
-                    entity.Tweener.Stop();
-                    entity.Tweener.Start();
+                    hoverFadeComponent.Tweener.Stop();
+                    hoverFadeComponent.Tweener.Start();
                 }
 
 
-                entity.Tweener.Update(gameTime);
-                entity.SpriteComponent.Alpha = entity.Tweener.Position;
+                hoverFadeComponent.Tweener.Update(gameTime);
+                hoverFadeComponent.SpriteComponent.Alpha = hoverFadeComponent.Tweener.Position;
 
             }
         }

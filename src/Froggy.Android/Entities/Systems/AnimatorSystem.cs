@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using Froggy.Android.Entities.Components;
 using Froggy.Android.Maths;
@@ -21,7 +22,7 @@ namespace Froggy.Android.Entities.Systems
             BounceAnimatorComponent.Process(GetComponents<BounceAnimatorComponent>(), gameTime);
             HoverFadeComponent.Process(GetComponents<HoverFadeComponent>(), gameTime);
 
-            var delta = gameTime.ElapsedGameTime.Ticks / 10000f;
+            var delta = gameTime.ElapsedGameTime.Ticks / (float)TimeSpan.TicksPerMillisecond;
             foreach (var i in GetComponents<SpriterComponent>())
             {
                 if (i.IsVisible)

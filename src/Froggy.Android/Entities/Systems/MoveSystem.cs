@@ -1,3 +1,4 @@
+using System;
 using Froggy.Android.Entities.Components;
 using Froggy.Android.Maths;
 using Microsoft.Xna.Framework;
@@ -43,7 +44,7 @@ namespace Froggy.Android.Entities.Systems
 
                             player.Entity.GetFirstComponent<MoveComponent>().Position = spriter.Position;
 
-                            player.JumpTime += (float)((gameTime.ElapsedGameTime.Ticks / 10000f) / 470);
+                            player.JumpTime += (gameTime.ElapsedGameTime.Ticks / (float)TimeSpan.TicksPerMillisecond) / 470;
 
                             var textstring = player.Entity.GetFirstComponent<TextStringComponent>();
                             textstring.Text = "";
