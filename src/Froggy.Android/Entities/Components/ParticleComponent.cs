@@ -27,13 +27,13 @@ namespace Froggy.Android.Entities.Components
 
         private static ParticleEmitter CreateEmitter(Texture2D texture, int qty, int seed, Profile profile = null)
         {
-            var profile1 = profile ??
+            var emitterProfile = profile ??
                            new CustomRingProfile(seed)
                            {
                                Radiate =Profile.CircleRadiation.Out,
                                Radius = 120
                            };
-            var emitter = new ParticleEmitter(new TextureRegion2D(texture), qty, TimeSpan.FromSeconds(4.5), profile1)
+            var emitter = new ParticleEmitter(new TextureRegion2D(texture), qty, TimeSpan.FromSeconds(4.5), emitterProfile)
             {
                
                 Parameters = new ParticleReleaseParameters

@@ -39,7 +39,7 @@ namespace Froggy.Android.Entities.Components
                     sprite.Origin,
                     sprite.Scale,
                     sprite.Effect,
-                    (float)LayersCount/ (float)(int)sprite.Layer/ LayersCount
+                    (float)LayersCount/ (int)sprite.Layer/ LayersCount
 
                     );
             }

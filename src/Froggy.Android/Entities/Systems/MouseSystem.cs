@@ -98,9 +98,9 @@ namespace Froggy.Android.Entities.Systems
                 if (i.HoldTime != 0 && i.Holded != 0)
                 {
                     _parent.Engine.MainSpriteBatch.Begin(transformMatrix: _parent.Engine.CameraComponent.ViewportAdapter.GetScaleMatrix());
-                    var firstScale = MathHelper.SmoothStep(0.5f, 1, (float)i.Holded / i.HoldTime);
-                    var firstTransparency = MathHelper.SmoothStep(0, i.SpriteComponent.BoundingBox.Width / 2, (float)i.Holded / i.HoldTime);
-                    _parent.Engine.MainSpriteBatch.DrawCircle(new CircleF(i.SpriteComponent.BoundingBox.Center, (i.SpriteComponent.BoundingBox.Width / 4) * firstScale), 32, Color.DarkRed, firstTransparency);
+                    var circleRadius = MathHelper.SmoothStep(0.5f, 1, (float)i.Holded / i.HoldTime);
+                    var thickness = MathHelper.SmoothStep(0, i.SpriteComponent.BoundingBox.Width / 2, (float)i.Holded / i.HoldTime);
+                    _parent.Engine.MainSpriteBatch.DrawCircle(new CircleF(i.SpriteComponent.BoundingBox.Center, (i.SpriteComponent.BoundingBox.Width / 4) * circleRadius), 32, Color.DarkRed, thickness);
                     _parent.Engine.MainSpriteBatch.End();
                 }
             }

@@ -142,10 +142,10 @@ namespace Froggy.Android.Entities.Systems
           var circleRadius = MathHelper.SmoothStep(0.5f, 1f,
                                                    (float)touchListenerComponent.Holded / touchListenerComponent.HoldTime);
 
-          var alpha = MathHelper.SmoothStep(0f, touchListenerComponent.SpriteComponent.BoundingBox.Width/2f, (float)touchListenerComponent.Holded/touchListenerComponent.HoldTime);
+          var thickness = MathHelper.SmoothStep(0f, touchListenerComponent.SpriteComponent.BoundingBox.Width/2f, (float)touchListenerComponent.Holded/touchListenerComponent.HoldTime);
 
           _parent.Engine.MainSpriteBatch.DrawCircle(
-            new CircleF(touchListenerComponent.SpriteComponent.BoundingBox.Center, touchListenerComponent.SpriteComponent.BoundingBox.Width / 4f * circleRadius), 32, Color.DarkRed, alpha);
+            new CircleF(touchListenerComponent.SpriteComponent.BoundingBox.Center, touchListenerComponent.SpriteComponent.BoundingBox.Width / 4f * circleRadius), 32, Color.DarkRed, thickness);
           _parent.Engine.MainSpriteBatch.End();
         }
       }
