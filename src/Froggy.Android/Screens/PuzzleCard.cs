@@ -49,21 +49,21 @@ namespace Froggy.Android.Screens
 		}
 		public static PuzzleCard Create(EntityComponentSystem ecs, Texture2D texture,Texture2D bevel, Point difficult)
 		{
-			var pCard = new PuzzleCard(difficult);
+			var card = new PuzzleCard(difficult);
 			
-			pCard.FullCard = ecs.Entities.GetEntityByName("FullCard");
-			if (pCard.FullCard != null)
-				ecs.Entities.Remove(pCard.FullCard);
-			pCard.FullCard = ecs.CreateEntity("FullCard");
-			pCard.FullCard.AttachComponent(new PositionComponent());
-			pCard.FullCard.AttachComponent(new SpriteComponent(texture){OriginNormalized = new Vector2(0.5f)});
+			card.FullCard = ecs.Entities.GetEntityByName("FullCard");
+			if (card.FullCard != null)
+				ecs.Entities.Remove(card.FullCard);
+			card.FullCard = ecs.CreateEntity("FullCard");
+			card.FullCard.AttachComponent(new PositionComponent());
+			card.FullCard.AttachComponent(new SpriteComponent(texture){OriginNormalized = new Vector2(0.5f)});
 			for (var y = 0; y < difficult.X; y++)
 			{
 				for (var x = 0; x < difficult.Y; x++)
 				{
 					var gap = difficult.X == 5 ? 34 : 0;
 					var prevW = (int)Math.Round((float)(gap * 2) / difficult.X);
-					var realW = (int) Math.Round((double) ((float) texture.Width / difficult.X)) - prevW;
+					var realW = (int) Math.Round((float) texture.Width / difficult.X) - prevW;
 					var r = new Rectangle(gap + y * realW, x * (texture.Height / difficult.Y), realW, (int)Math.Ceiling((double) texture.Height / difficult.Y));
 
 					var frag = new Texture2D(texture.GraphicsDevice, r.Width, r.Height);
@@ -77,13 +77,13 @@ namespace Froggy.Android.Screens
 					if (part != null)
 						ecs.Entities.Remove(part);
 					var entity = ecs.CreateEntity(entityName);
-					pCard.Parts[y, x] = entity;
-					entity.AttachComponent(new PositionComponent{Position = new Vector2(y * frag.Width, x * frag.Height) * new Vector2(pCard.Scale)});
+					card.Parts[y, x] = entity;
+					entity.AttachComponent(new PositionComponent{Position = new Vector2(y * frag.Width, x * frag.Height) * new Vector2(card.Scale)});
 					entity.AttachComponent(new SpriteComponent(frag)
 					{
 						Layer = Layer.Middle,
 						Alpha = 0f,
-						Scale = new Vector2(pCard.Scale),
+						Scale = new Vector2(card.Scale),
 						OriginNormalized = new Vector2(0.5f)
 					});
 
@@ -92,13 +92,13 @@ namespace Froggy.Android.Screens
 						Alpha = 0,
 						Tag = "bevel",
 						OriginNormalized = new Vector2(0.5f),
-						Scale = difficult.X == 4 ? new Vector2(pCard.Scale) : new Vector2(pCard.Scale) * new Vector2(0.7490637f),
+						Scale = difficult.X == 4 ? new Vector2(card.Scale) : new Vector2(card.Scale) * new Vector2(0.7490637f),
 						Layer = Layer.Foreground
 					};
 					entity.AttachComponent(bevelSprite);
 					bevelSprite.RevalBoundings();
 
-					var puzzlePartComponent = new PuzzlePartComponent(() => CheckRight(pCard.Parts, ecs.Screen));
+					var puzzlePartComponent = new PuzzlePartComponent(() => CheckRight(card.Parts, ecs.Screen));
 					entity.AttachComponent(puzzlePartComponent);
 					System.Action rotate = () =>
 					{
@@ -122,22 +122,16 @@ namespace Froggy.Android.Screens
 				}
 			}
 
-			pCard._clearAction = () =>
+			card._clearAction = () =>
 			{
-				var parts = pCard.Parts;
-				var ub0 = parts.GetUpperBound(0);
-				var ub1 = parts.GetUpperBound(1);
-
-				for (int x = parts.GetLowerBound(0); x <= ub0; x++)
-				for (int y = parts.GetLowerBound(1); y <= ub1; y++)
+				foreach (var part in card.Parts)
 				{
-					var part = parts[x, y];
 					ecs.Entities.Remove(part);
 				}
-				pCard.Parts = null;
+				card.Parts = null;
 			};
 
-			return pCard;
+			return card;
 		}
 
 		private static void CheckRight(Entity[,] parts, ExtendedScreen ecsScreen)
@@ -150,14 +144,8 @@ namespace Froggy.Android.Screens
 
 				puzzleGame.Fireworks.GetFirstComponent<ParticleComponent>().IsVisible = true;
 
-				var parts2 = puzzleGame.Card.Parts;
-				var ub0_2 = parts2.GetUpperBound(0);
-				var ub1_2 = parts2.GetUpperBound(1);
-
-				for (int x = parts2.GetLowerBound(0); x <= ub0_2; x++)
-				for (int y = parts2.GetLowerBound(1); y <= ub1_2; y++)
+				foreach (var part in puzzleGame.Card.Parts)
 				{
-					var part = parts2[x, y];
 					part.GetComponentByTagName("bevel").Alpha = 0;
 					part.GetFirstComponent<MouseListenerComponent>().IsEnabled = false;
 					part.GetFirstComponent<TouchListenerComponent>().IsEnabled = false;
@@ -167,14 +155,8 @@ namespace Froggy.Android.Screens
 
 		public void ShowParts()
 		{
-			var parts = Parts;
-			var ub0 = parts.GetUpperBound(0);
-			var ub1 = parts.GetUpperBound(1);
-
-			for (int x = parts.GetLowerBound(0); x <= ub0; x++)
-			for (int y = parts.GetLowerBound(1); y <= ub1; y++)
+			foreach (var part in Parts)
 			{
-				var part = parts[x, y];
 				part.GetFirstComponent<SpriteComponent>().Alpha = 1;
 				part.GetFirstComponent<MouseListenerComponent>().IsEnabled = true;
 				part.GetFirstComponent<TouchListenerComponent>().IsEnabled = true;
@@ -189,15 +171,10 @@ namespace Froggy.Android.Screens
 
 		public void Shuffle()
 		{
-			var parts = Parts;
-			var ub0 = parts.GetUpperBound(0);
-			var ub1 = parts.GetUpperBound(1);
-
-			for (int x = parts.GetLowerBound(0); x <= ub0; x++)
-			for (int y = parts.GetLowerBound(1); y <= ub1; y++)
+			foreach (var part in Parts)
 			{
-				var sprite = parts[x, y].GetFirstComponent<PuzzlePartComponent>();
-				sprite.Rotate(_rnd.Next(-3, 3));
+				var puzzlePart = part.GetFirstComponent<PuzzlePartComponent>();
+				puzzlePart.Rotate(_rnd.Next(-3, 3));
 			}
 		}
 	}

@@ -60,11 +60,11 @@ namespace Froggy.Android.Screens
 			Card.FullCard.GetFirstComponent<PositionComponent>().Position = Vector2.SmoothStep(InitCardPosition, new Vector2(640, 400), progress);
 			Card.FullCard.GetFirstComponent<SpriteComponent>().Rotation =
 				MathHelper.SmoothStep(InitCardRotation, 0, progress);
-			Card.FullCard.GetFirstComponent<SpriteComponent>().Scale = new Vector2(MathHelper.SmoothStep(0.23970038f, 0.8f, ((float)Math.Min(700, Timer.CurrentTime.TotalMilliseconds) / 700)));
+			Card.FullCard.GetFirstComponent<SpriteComponent>().Scale = new Vector2(MathHelper.SmoothStep(PuzzleLevelGrid.ThumbnailScale, Card.Scale, ((float)Math.Min(700, Timer.CurrentTime.TotalMilliseconds) / 700)));
 
-			var isVisibility = Timer.CurrentTime.TotalMilliseconds <= 700;
-			Card.FullCard.GetFirstComponent<SpriteComponent>().IsVisible = isVisibility;
-			if (!isVisibility && !_startShuffle)
+			var isFullCardVisible = Timer.CurrentTime.TotalMilliseconds <= 700;
+			Card.FullCard.GetFirstComponent<SpriteComponent>().IsVisible = isFullCardVisible;
+			if (!isFullCardVisible && !_startShuffle)
 			{
 				_startShuffle = true;
 				Card.FullCard.GetFirstComponent<SpriteComponent>().RevalBoundings();
@@ -75,14 +75,9 @@ namespace Froggy.Android.Screens
 
 			if (partsProgress > 0 && partsProgress <= 1)
 			{
-				var parts = Card.Parts;
-				var ub0 = parts.GetUpperBound(0);
-				var ub1 = parts.GetUpperBound(1);
-
-				for (int x = parts.GetLowerBound(0); x <= ub0; x++)
-				for (int y = parts.GetLowerBound(1); y <= ub1; y++)
+				foreach (var part in Card.Parts)
 				{
-					parts[x, y].GetComponentByTagName("bevel").Alpha = MathHelper.SmoothStep(0, 1, partsProgress);
+					part.GetComponentByTagName("bevel").Alpha = MathHelper.SmoothStep(0, 1, partsProgress);
 				}
 			}
 
@@ -96,8 +91,8 @@ namespace Froggy.Android.Screens
 		public override void LoadContent()
 		{
 			base.LoadContent();
-			RotateSoundEffect = cg.Content.Load<SoundEffect>("Sound/rotate");
-			WinSoundEffect = cg.Content.Load<SoundEffect>("Sound/win");
+			RotateSoundEffect = Game.Content.Load<SoundEffect>("Sound/rotate");
+			WinSoundEffect = Game.Content.Load<SoundEffect>("Sound/win");
 			BackButton = MenuButton.Create(this, EntityComponentSystem.CreateEntity("BackButton"), () =>
 				{
 					ButtonSound.Play(FroggyGame.UserData.GetSoundLevel() * 0.8f, 0.6f, 0f);
@@ -106,31 +101,30 @@ namespace Froggy.Android.Screens
 					ScreenManager.FindScreen<PuzzleGame>().Hide();
 					ScreenManager.FindScreen<PuzzlePickerScreen>().PuzzleLevelGrid.ShowAll();
 					Card.ClearParts();
-				}, cg.Content.Load<Texture2D>("Menu/back"), new Vector2(70, 400), cg.UserInputComponent,
+				}, Game.Content.Load<Texture2D>("Menu/back"), new Vector2(70, 400), Game.UserInputComponent,
 				new BubbleAnimatorComponent(1, 3.6f, null, 0.6f, 0.1f));
-			_bevelTexture = cg.Content.Load<Texture2D>("Puzzles/bevel");
+			_bevelTexture = Game.Content.Load<Texture2D>("Puzzles/bevel");
 
 			// Define the fireworks effect
 			Fireworks = EntityComponentSystem.CreateEntity("fireworks");
-			var fireworksEntity = Fireworks;
 			var emitter = new ParticleComponent(
 				new[]
 				{
-					cg.Content.Load<Texture2D>("Sprites/star"),
-					cg.Content.Load<Texture2D>("Sprites/star2"),
-					cg.Content.Load<Texture2D>("Sprites/star3"),
+					Game.Content.Load<Texture2D>("Sprites/star"),
+					Game.Content.Load<Texture2D>("Sprites/star2"),
+					Game.Content.Load<Texture2D>("Sprites/star3"),
 				}, 80, new BoxProfile() { Width = 800, Height = 1068})
 			{ IsVisible = false };
-			fireworksEntity.AttachComponent(emitter);
+			Fireworks.AttachComponent(emitter);
 		}
 
 		public override void Draw(GameTime gameTime)
 		{
-			cg.MainSpriteBatch.Begin(sortMode: SpriteSortMode.Deferred,
-				transformMatrix: cg.CameraComponent.ViewportAdapter.GetScaleMatrix());
-			cg.MainSpriteBatch.FillRectangle(cg.CameraComponent.ViewportAdapter.BoundingRectangle,
+			Game.MainSpriteBatch.Begin(sortMode: SpriteSortMode.Deferred,
+				transformMatrix: Game.CameraComponent.ViewportAdapter.GetScaleMatrix());
+			Game.MainSpriteBatch.FillRectangle(Game.CameraComponent.ViewportAdapter.BoundingRectangle,
 				Color.FromNonPremultiplied(0, 0, 0, (int)(BackgroundAlphaProgress * 150)));
-			cg.MainSpriteBatch.End();
+			Game.MainSpriteBatch.End();
 			base.Draw(gameTime);
 		}
 
@@ -140,7 +134,7 @@ namespace Froggy.Android.Screens
 			InitCardPosition = position;
 			InitCardRotation = rotation;
 			Card.FullCard.GetFirstComponent<PositionComponent>().Position = position;
-			Card.FullCard.GetFirstComponent<SpriteComponent>().Scale = new Vector2(0.23970038f);
+			Card.FullCard.GetFirstComponent<SpriteComponent>().Scale = new Vector2(PuzzleLevelGrid.ThumbnailScale);
 			Card.FullCard.GetFirstComponent<SpriteComponent>().Rotation = rotation;
 		}
 	}

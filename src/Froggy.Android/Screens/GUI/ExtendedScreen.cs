@@ -19,7 +19,7 @@ namespace Froggy.Android.Screens.GUI
 
     public class ExtendedScreen : Screen
     {
-        protected readonly FroggyGame cg;
+        protected readonly FroggyGame Game;
 
         private ScreenTransition _fadeTransition;
 
@@ -35,7 +35,7 @@ namespace Froggy.Android.Screens.GUI
 
         protected ExtendedScreen(FroggyGame game)
         {
-            this.cg = game;
+            this.Game = game;
             this.EntityComponentSystem = new EntityComponentSystem(game, this);
         }
 
@@ -100,10 +100,10 @@ namespace Froggy.Android.Screens.GUI
         {
             if (BackgroundImage != null)
             {
-                cg.MainSpriteBatch.Begin(SpriteSortMode.Deferred, transformMatrix: cg.CameraComponent.ViewportAdapter.GetScaleMatrix());
+                Game.MainSpriteBatch.Begin(SpriteSortMode.Deferred, transformMatrix: Game.CameraComponent.ViewportAdapter.GetScaleMatrix());
 
-                cg.MainSpriteBatch.Draw(BackgroundImage, cg.CameraComponent.Camera.BoundingRectangle.ToRectangle(), Color.White);
-                cg.MainSpriteBatch.End();
+                Game.MainSpriteBatch.Draw(BackgroundImage, Game.CameraComponent.Camera.BoundingRectangle.ToRectangle(), Color.White);
+                Game.MainSpriteBatch.End();
             }
 
             this.EntityComponentSystem.Draw(gameTime);
@@ -111,10 +111,10 @@ namespace Froggy.Android.Screens.GUI
             if (FadeTransition != ScreenTransition.None)
             {
                 var fadePos = _fadeTransitionTweener.Position;
-                cg.MainSpriteBatch.Begin(SpriteSortMode.Deferred, transformMatrix: cg.CameraComponent.ViewportAdapter.GetScaleMatrix());
+                Game.MainSpriteBatch.Begin(SpriteSortMode.Deferred, transformMatrix: Game.CameraComponent.ViewportAdapter.GetScaleMatrix());
 
-                cg.MainSpriteBatch.FillRectangle(
-                        cg.CameraComponent.Camera.BoundingRectangle,
+                Game.MainSpriteBatch.FillRectangle(
+                        Game.CameraComponent.Camera.BoundingRectangle,
                         Color.FromNonPremultiplied(
                             255,
                             255,
@@ -123,7 +123,7 @@ namespace Froggy.Android.Screens.GUI
                                                  ? 1 - fadePos
                                                  : fadePos) * 255))));
 
-                cg.MainSpriteBatch.End();
+                Game.MainSpriteBatch.End();
             }
 
             base.Draw(gameTime);

@@ -14,7 +14,7 @@ namespace Froggy.Android.Screens.GUI
         /// <summary>
         ///     Масштаб миниатюры, с которого PuzzleGame начинает полёт картинки
         /// </summary>
-        private const float ThumbnailScale = 0.23970038f;
+        public const float ThumbnailScale = 0.23970038f;
 
         private static readonly float[] Tilts = { -4, 3, -2, 5, -3, 2 };
 

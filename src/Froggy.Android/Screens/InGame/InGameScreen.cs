@@ -49,10 +49,10 @@ namespace Froggy.Android.Screens
         public override void LoadContent()
         {
             base.LoadContent();
-            Entities.Factories.PlatformFactory.Initialize(cg.Content);
-            FlyCatchComponent.Initialize(cg.Content.Load<SoundEffect>("Sound/eat"),
-                cg.Content.Load<SoundEffect>("Sound/tongue"));
-            Froggy = Entities.Factories.PlayerFactory.CreatePlayer(EntityComponentSystem, cg.Content.Load<SoundEffect>("Sound/jump"));
+            Entities.Factories.PlatformFactory.Initialize(Game.Content);
+            FlyCatchComponent.Initialize(Game.Content.Load<SoundEffect>("Sound/eat"),
+                Game.Content.Load<SoundEffect>("Sound/tongue"));
+            Froggy = Entities.Factories.PlayerFactory.CreatePlayer(EntityComponentSystem, Game.Content.Load<SoundEffect>("Sound/jump"));
             Froggy.GetFirstComponent<PlayerComponent>().Landed += (sender, args) =>
             {
                 if ((sender as PlayerComponent).CurrentPlatform.GetFirstComponent<TextStringComponent>().Text == LastPlatformCaption)
@@ -60,8 +60,8 @@ namespace Froggy.Android.Screens
                     LevelPassed();
                 }
             };
-            Entities.Factories.FxFactory.CreateLandingDust(EntityComponentSystem, cg.Content.Load<SoundEffect>("Sound/landing1"));
-            HelpSound = cg.Content.Load<SoundEffect>("Sound/help");
+            Entities.Factories.FxFactory.CreateLandingDust(EntityComponentSystem, Game.Content.Load<SoundEffect>("Sound/landing1"));
+            HelpSound = Game.Content.Load<SoundEffect>("Sound/help");
         }
 
         public override void Initialize()
@@ -105,9 +105,9 @@ namespace Froggy.Android.Screens
             
             var musicEffectTotalTime = TimeSpan.FromSeconds(6);
             var startTime = TimeSpan.FromMilliseconds(musicEffectTotalTime.TotalMilliseconds * 0.1f);
-            var stanTime = TimeSpan.FromMilliseconds(musicEffectTotalTime.TotalMilliseconds * 0.8f);
+            var restoreTime = TimeSpan.FromMilliseconds(musicEffectTotalTime.TotalMilliseconds * 0.8f);
             var k = MathHelper.SmoothStep(0, 0.7f,
-                (float)(LevelEndTimer.CurrentTime < stanTime
+                (float)(LevelEndTimer.CurrentTime < restoreTime
                     ? LevelEndTimer.CurrentTime.TotalMilliseconds/startTime.TotalMilliseconds
                     : (musicEffectTotalTime.TotalMilliseconds - LevelEndTimer.CurrentTime.TotalMilliseconds)/
                       startTime.TotalMilliseconds)
@@ -122,11 +122,11 @@ namespace Froggy.Android.Screens
             base.Draw(gameTime);
             if (FlashLevel != 0f)
             {
-                cg.MainSpriteBatch.Begin(
-                    transformMatrix: cg.CameraComponent.ViewportAdapter.GetScaleMatrix());
-                cg.MainSpriteBatch.FillRectangle(cg.CameraComponent.Camera.BoundingRectangle,
+                Game.MainSpriteBatch.Begin(
+                    transformMatrix: Game.CameraComponent.ViewportAdapter.GetScaleMatrix());
+                Game.MainSpriteBatch.FillRectangle(Game.CameraComponent.Camera.BoundingRectangle,
                     Color.FromNonPremultiplied(255, 255, 255, (int)Math.Round(FlashLevel)));
-                cg.MainSpriteBatch.End();
+                Game.MainSpriteBatch.End();
             }
             if (LevelEndTimer.State == TimerState.Stopped || LevelEndTimer.State == TimerState.Completed)
             {
@@ -162,14 +162,14 @@ namespace Froggy.Android.Screens
         public void LoadLevel(LevelInfo level, Action afterLoad)
         {
             CurrentLevel = level;
-            BackgroundImage = cg.Content.Load<Texture2D>(level.Background);
+            BackgroundImage = Game.Content.Load<Texture2D>(level.Background);
             var firstJp = level.JumpPoints.First();
             Entities.Factories.PlatformFactory.ReinitIds();
             var nodesArray = CurrentLevel.JumpPoints.Skip(1).ToArray();
             var rnd = new Random();
             var rndIndex = rnd.Next(0, nodesArray.Count());
-            var randomedArray = nodesArray.Skip(rndIndex).Union(nodesArray.Take(rndIndex));
-            var jpNodes = randomedArray as JumpPoint[] ?? randomedArray.ToArray();
+            var shiftedNodes = nodesArray.Skip(rndIndex).Union(nodesArray.Take(rndIndex));
+            var jpNodes = shiftedNodes as JumpPoint[] ?? shiftedNodes.ToArray();
             for (int i = 0; i < jpNodes.Length; i++)
             {
                 var jpNode = jpNodes[i];
@@ -188,7 +188,7 @@ namespace Froggy.Android.Screens
                     .Select(
                         x =>
                             Entities.Factories.PlatformFactory.Place(x, EntityComponentSystem,
-                                (entity, system) => Action(entity, system))
+                                PlatformAction)
                     )
                     .ToList();
             Platforms.First().GetFirstComponent<FloatingAnimatorComponent>().Enabled = false;
@@ -197,11 +197,11 @@ namespace Froggy.Android.Screens
 
             Solution =
                 Entities.Factories.SolutionFactory.Create(EntityComponentSystem,
-                    cg.Content.Load<Texture2D>(level.Result.Image),
-                    cg.Content.Load<Texture2D>(level.Result.Image + "_flash"),
-                    new[] { cg.Content.Load<Texture2D>("Sprites/star"), cg.Content.Load<Texture2D>("Sprites/star2"), cg.Content.Load<Texture2D>("Sprites/star3") },
-                    cg.Content.Load<Texture2D>("Sprites/rays"),
-                    cg.Content.Load<SoundEffect>("Sound/LevelPassed"),
+                    Game.Content.Load<Texture2D>(level.Result.Image),
+                    Game.Content.Load<Texture2D>(level.Result.Image + "_flash"),
+                    new[] { Game.Content.Load<Texture2D>("Sprites/star"), Game.Content.Load<Texture2D>("Sprites/star2"), Game.Content.Load<Texture2D>("Sprites/star3") },
+                    Game.Content.Load<Texture2D>("Sprites/rays"),
+                    Game.Content.Load<SoundEffect>("Sound/LevelPassed"),
                     level.Result.Position,
                     CurrentLevel.Result.RaysOffset);
             // create flies
@@ -233,8 +233,8 @@ namespace Froggy.Android.Screens
             string animName = spriter.Animator.CurrentAnimation.Name;
             if (animName != "Idle" && animName != "Idle_Blink")
                 return;
-            var tg = (fly.Position.X > spriter.Position.X) ? Math.Atan2(spriter.Position.Y - fly.Position.Y, spriter.Position.X - fly.Position.X) / Math.PI * 180 : Math.Atan2(spriter.Position.Y - fly.Position.Y, fly.Position.X - spriter.Position.X) / Math.PI * 180;
-            if (tg < -25)
+            var angle = (fly.Position.X > spriter.Position.X) ? Math.Atan2(spriter.Position.Y - fly.Position.Y, spriter.Position.X - fly.Position.X) / Math.PI * 180 : Math.Atan2(spriter.Position.Y - fly.Position.Y, fly.Position.X - spriter.Position.X) / Math.PI * 180;
+            if (angle < -25)
             {
                 fly.Entity.GetFirstComponent<ColorBlinkAnimatorComponent>().Blink();
                 fly.Entity.GetFirstComponent<SoundComponent>().Play(0.5f);
@@ -272,7 +272,7 @@ namespace Froggy.Android.Screens
 
         #region Methods
 
-        private Action Action(Entity targetPlatform, EntityComponentSystem entityComponentSystem)
+        private Action PlatformAction(Entity targetPlatform, EntityComponentSystem entityComponentSystem)
         {
             return () =>
             {
@@ -292,7 +292,7 @@ namespace Froggy.Android.Screens
                         player.CurrentPlatform.GetFirstComponent<DisappearAnimatorComponent>().Play();
                     player.JumpTo(targetPlatform);
                     targetPlatform.GetFirstComponent<TracePointComponent>().IsVisible = true;
-                    if (_usedHints.Count() >= cg.UserDataManager.GetHintsSetting().HintsToInt())
+                    if (_usedHints.Count() >= Game.UserDataManager.GetHintsSetting().HintsToInt())
                         GuiLayer.SetHelpButtonVisible(false);
                 }
                 else
@@ -324,7 +324,7 @@ namespace Froggy.Android.Screens
             if (nextPlatform.GetFirstComponent<BounceAnimatorComponent>().TweenerScaleY.Running)
                 return;
             var nextString = (Convert.ToInt32(currentPlatformCaption) + 1).ToString();
-            if (cg.UserDataManager.GetHintsSetting().HintsToInt() -
+            if (Game.UserDataManager.GetHintsSetting().HintsToInt() -
                 _usedHints.Count(x => x != nextString) <= 0)
                 return;
             if (!_usedHints.Contains(nextString))
