@@ -64,7 +64,7 @@ namespace Froggy.Android.Screens
                         ScreenManager.FindScreen<InGameScreen>().LoadLevel(level,
                             () =>
                             {
-                                _click.Play(1*FroggyGame.UserData.GetSoundLevel(), 0, 0);
+                                _click.Play(FroggyGame.UserData.GetSoundLevel(), 0, 0);
                                 ScreenManager.FindScreen<LevelPickerScreen>().ShowWithTransition<InGameScreen>(true, true);
                             });
                     }, _game.UserDataManager.GetLevelScore(level.Name));

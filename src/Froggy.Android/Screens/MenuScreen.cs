@@ -55,8 +55,8 @@ namespace Froggy.Android.Screens
 
 		public void Show<T>(bool hideThis) where T : Screen
 		{
-			var scr = FindScreen<T>();
-			scr.Show();
+			var screen = FindScreen<T>();
+			screen.Show();
 			if(hideThis)
 				Reset();
 			if(hideThis)

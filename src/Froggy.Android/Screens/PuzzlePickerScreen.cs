@@ -79,7 +79,7 @@ namespace Froggy.Android.Screens
             for (int i = 0; i < levels.Length; i++)
             {
                 var levelTxt = levels[i];
-                var i1 = i;
+                var index = i;
                 PuzzleLevelGrid
                     .AddLevel(
                         btn =>
@@ -95,8 +95,8 @@ namespace Froggy.Android.Screens
                                     .InitPuzzleCard(
                                         levelTxt,
                                         Difficult,
-                                        PuzzleLevelGrid.GetItemPosition(i1),
-                                        PuzzleLevelGrid.GetItemRotation(i1));
+                                        PuzzleLevelGrid.GetItemPosition(index),
+                                        PuzzleLevelGrid.GetItemRotation(index));
 
                                 btn.Entity.GetFirstComponent<Entities.Components.SpriteComponent>().Alpha = 0f;
                             },

@@ -41,7 +41,7 @@ namespace Froggy.Android.Screens.GUI
                 var button = GuiFactory.CreateButton(ecs, "diffButton" + i, ecs.Engine.Content.Load<Texture2D>("Menu/EmptyButton"), pos, () => { });
 
 
-                var i1 = i;
+                var index = i;
 
                 var diff = _difficulties[i];
 
@@ -49,10 +49,9 @@ namespace Froggy.Android.Screens.GUI
 
                 FxFactory.AddBubbleClickAnimation(button);
 
-                var i2 = i1;
                 button.GetFirstComponent<MouseListenerComponent>().Action = button.GetFirstComponent<TouchListenerComponent>().Action = () =>
                     {
-                        _pickedIndex = i2;
+                        _pickedIndex = index;
                         RefreshSelection();
                         clickCallback(diff);
                         button.GetFirstComponent<BubbleAnimatorComponent>().Play();

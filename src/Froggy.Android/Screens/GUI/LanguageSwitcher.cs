@@ -81,15 +81,15 @@ namespace Froggy.Android.Screens.GUI
             Vector2 position, Action clickCallback, Screen screen)
         {
             var imageNames = AllLangs().Select(x => x.ToString()).ToArray();
-            _textures = flagsResolver(imageNames).Select(x => x).ToList();
-            LanguageSwitcher la = new LanguageSwitcher(entity, textEntity, clickCallback, screen);
-            la.Entity.GetFirstComponent<PositionComponent>().Position = position;
+            _textures = flagsResolver(imageNames).ToList();
+            LanguageSwitcher languageSwitcher = new LanguageSwitcher(entity, textEntity, clickCallback, screen);
+            languageSwitcher.Entity.GetFirstComponent<PositionComponent>().Position = position;
             textEntity.GetFirstComponent<PositionComponent>().Position = position + new Vector2(70, -15);
-            la.Entity.GetFirstComponent<SpriteComponent>().RevalBoundings();
+            languageSwitcher.Entity.GetFirstComponent<SpriteComponent>().RevalBoundings();
 
             _currentLangIndex = imageNames.ToList().IndexOf(DependencyService.Get<ILocalize>().GetCurrentCultureInfo().ToString());
             entity.GetFirstComponent<SpriteComponent>().TextureRegion = new TextureRegion2D(CurrentTexture);
-            return la;
+            return languageSwitcher;
         }
     }
 }

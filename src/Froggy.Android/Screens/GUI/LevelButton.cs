@@ -76,10 +76,10 @@ namespace Froggy.Android.Screens.GUI
         public static LevelButton Create(EntityComponentSystem ecs, LevelInfo levelInfo, Action onClick, int index,
             int score)
         {
-            var lb = new LevelButton(ecs.CreateEntity($"LevelButton_{levelInfo.Name}"), levelInfo, onClick, index,
+            var levelButton = new LevelButton(ecs.CreateEntity($"LevelButton_{levelInfo.Name}"), levelInfo, onClick, index,
                 score, ecs.Screen);
-            lb.Entity.GetFirstComponent<SpriteComponent>().RevalBoundings();
-            return lb;
+            levelButton.Entity.GetFirstComponent<SpriteComponent>().RevalBoundings();
+            return levelButton;
         }
     }
 }

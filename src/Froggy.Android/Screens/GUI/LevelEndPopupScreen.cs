@@ -123,9 +123,9 @@ namespace Froggy.Android.Screens.GUI
                 _game.Content.Load<Texture2D>("Menu/Button-Next"), _background.Location + new Vector2(336, 520),
                 () =>
                 {
-                    var nextLevel2 = _game.LevelsManager.Levels.ToArray();
-                    int idx = Array.FindIndex(nextLevel2, l => _inGameScreen.CurrentLevel.Name == l.Name);
-                    var level = nextLevel2.ElementAtOrDefault(idx + 1);
+                    var levels = _game.LevelsManager.Levels.ToArray();
+                    int idx = Array.FindIndex(levels, l => _inGameScreen.CurrentLevel.Name == l.Name);
+                    var level = levels.ElementAtOrDefault(idx + 1);
 
                     if (level == null)
                     {

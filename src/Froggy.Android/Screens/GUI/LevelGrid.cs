@@ -26,20 +26,20 @@ namespace Froggy.Android.Screens.GUI
             const int cellWidth = 208;
             const int cellHeight = 130;
 
-            var lb = LevelButton.Create(_ecs, levelInfo, action, LevelButtons.Count, score);
+            var levelButton = LevelButton.Create(_ecs, levelInfo, action, LevelButtons.Count, score);
 
-            var width = (int) Math.Floor(LevelButtons.Count / 5f);
-            var height = (LevelButtons.Count) % 5;
-            lb.Position = new Vector2(height * cellWidth + (height > 0 ? height * 20 : 0),
-                              width * cellHeight + (width > 0 ? width * 20 : 0)) + Position;
-            lb.Entity.GetFirstComponent<SpriteComponent>().RevalBoundings();
-            LevelButtons.Add(lb);
+            var row = (int) Math.Floor(LevelButtons.Count / 5f);
+            var column = (LevelButtons.Count) % 5;
+            levelButton.Position = new Vector2(column * cellWidth + (column > 0 ? column * 20 : 0),
+                              row * cellHeight + (row > 0 ? row * 20 : 0)) + Position;
+            levelButton.Entity.GetFirstComponent<SpriteComponent>().RevalBoundings();
+            LevelButtons.Add(levelButton);
         }
 
         public void RefreshScore(UserDataManager userDataManager)
         {
-            foreach (var lb in LevelButtons)
-                lb.RefreshScore(userDataManager);
+            foreach (var levelButton in LevelButtons)
+                levelButton.RefreshScore(userDataManager);
         }
 
         public static LevelGrid Create(ExtendedScreen screen)
